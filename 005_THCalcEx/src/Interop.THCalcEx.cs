@@ -65,6 +65,35 @@ namespace THCalcEx
         [global::System.Runtime.InteropServices.DispIdAttribute(1610809467)]
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern void SetDeployFolder([global::System.Runtime.InteropServices.InAttribute()] [global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.BStr)] string strFolder);
+
+        /// <summary>
+        /// The runtime routes add and remove to __TH_CalcEx_EventProvider, named by the
+        /// ComEventInterface attribute on __TH_CalcEx_Event.
+        /// </summary>
+        [method: global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern event THCalcEx.__TH_CalcEx_GetPropValueEventHandler GetPropValue;
+    }
+
+    /// <summary>
+    /// The coclass interface: code writes new TH_CalcEx() and gets a TH_CalcExClass, with the
+    /// methods of _TH_CalcEx and the events of __TH_CalcEx_Event.
+    /// </summary>
+    [global::System.Runtime.InteropServices.ComImport]
+    [global::System.Runtime.InteropServices.Guid("F379E34E-E470-4FEE-8844-68C5D4CCF756")]
+    [global::System.Runtime.InteropServices.CoClass(typeof(THCalcEx.TH_CalcExClass))]
+    public interface TH_CalcEx : THCalcEx._TH_CalcEx, THCalcEx.__TH_CalcEx_Event
+    {
+    }
+
+    /// <summary>
+    /// The managed view of the __TH_CalcEx source interface, served by __TH_CalcEx_EventProvider.
+    /// </summary>
+    [global::System.Runtime.InteropServices.ComEventInterface(typeof(THCalcEx.__TH_CalcEx), typeof(THCalcEx.__TH_CalcEx_EventProvider))]
+    [global::System.Runtime.InteropServices.TypeLibTypeAttribute(global::System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
+    [global::System.Runtime.InteropServices.ComVisible(false)]
+    public interface __TH_CalcEx_Event
+    {
+        event THCalcEx.__TH_CalcEx_GetPropValueEventHandler GetPropValue;
     }
 
     /// <summary>

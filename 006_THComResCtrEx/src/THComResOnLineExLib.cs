@@ -263,8 +263,16 @@ namespace THComResCtrEx
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x68030032)]
         [return: MarshalAs(UnmanagedType.BStr)]
         public virtual extern string get_RetValue([In] int lngIndex);
+        /// <summary>
+        /// Implemented explicitly, since the public name GetNeedData belongs to the event of
+        /// __ITHComResOnLineEx_Event.
+        /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6003005d)]
-        public virtual extern bool GetNeedData([MarshalAs(UnmanagedType.BStr), In] string DataName, [In] int PrptyType);
+        extern bool _ITHComResOnLineEx.GetNeedData([MarshalAs(UnmanagedType.BStr), In] string DataName, [In] int PrptyType);
+        [method: MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern event __ITHComResOnLineEx_PassResDataEventHandler PassResData;
+        [method: MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern event __ITHComResOnLineEx_GetNeedDataEventHandler GetNeedData;
         [DispId(0x60030038), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern bool RaisePassData([MarshalAs(UnmanagedType.BStr), In] string RetString, [In] int RetType);
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0x6003003a)]
