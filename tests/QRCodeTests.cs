@@ -17,20 +17,12 @@ namespace Tests
         /// </summary>
         static void AnswerDialog(string text, int size, bool ok)
         {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
+            Ui.AnswerDialog<QRCodeSampleAutoCAD.dlgQRCode>(dlg =>
             {
-                Form dlg = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is QRCodeSampleAutoCAD.dlgQRCode);
-                if (dlg == null)
-                {
-                    return;
-                }
-                timer.Stop();
-                dlg.Controls.Find("txtData", true)[0].Text = text;
-                ((NumericUpDown)dlg.Controls.Find("numSize", true)[0]).Value = size;
-                ((Button)dlg.Controls.Find(ok ? "btnOK" : "btnCancel", true)[0]).PerformClick();
-            };
-            timer.Start();
+                Ui.Find<Control>(dlg, "txtData").Text = text;
+                Ui.Find<NumericUpDown>(dlg, "numSize").Value = size;
+                Ui.Find<Button>(dlg, ok ? "btnOK" : "btnCancel").PerformClick();
+            });
         }
 
         static Database Drawing

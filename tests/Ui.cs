@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Tests
+{
+    /// <summary>
+    /// Drives WinForms as a user would: answers a modal dialog once it is open, and reaches a
+    /// control's parts by their names.
+    /// </summary>
+    public static class Ui
+    {
+        /// <summary>
+        /// Once a dialog of type T is open, hands it to answer (which closes it).
+        /// </summary>
+        public static void AnswerDialog<T>(Action<T> answer) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                T dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (dlg != null)
+                {
+                    timer.Stop();
+                    answer(dlg);
+                }
+            };
+            timer.Start();
+        }
+
+        public static T Part<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        /// <summary>
+        /// A click on a tool strip's item as the strip reports it to ItemClicked handlers.
+        /// </summary>
+        public static void ItemClicked(ToolStrip strip, ToolStripItem item)
+        {
+            typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip, new object[] { new ToolStripItemClickedEventArgs(item) });
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// The control on a shown form, so that it loads as in a program.
+        /// </summary>
+        public static T Show<T>(T control) where T : Control
+        {
+            Form form = new Form { ClientSize = new System.Drawing.Size(800, 600) };
+            control.Dock = DockStyle.Fill;
+            form.Controls.Add(control);
+            form.Show();
+            Application.DoEvents();
+            return control;
+        }
+    }
+}
