@@ -38,7 +38,7 @@ namespace Tests
             {
                 return ((ResultBuffer)result).Cast<TypedValue>().Select(tv => tv.Value).ToArray();
             }
-            return new object[] { ((TypedValue)result).Value };
+            return new object[] { result == null ? null : ((TypedValue)result).Value };
         }
 
         public static object[] Call(Func<object> call, out string output)

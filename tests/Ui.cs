@@ -16,10 +16,18 @@ namespace Tests
         /// </summary>
         public static void AnswerDialog<T>(Action<T> answer) where T : Form
         {
+            AnswerDialog(typeof(T).Name, dlg => answer((T)dlg));
+        }
+
+        /// <summary>
+        /// The same for a dialog known by its type's name, from an assembly loaded at run time.
+        /// </summary>
+        public static void AnswerDialog(string typeName, Action<Form> answer)
+        {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                T dlg = Application.OpenForms.OfType<T>().FirstOrDefault();
+                Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName);
                 if (dlg != null)
                 {
                     timer.Stop();

@@ -74,10 +74,8 @@ namespace BribeTec
         public void WriteLogforCreateBOMtoOracle(String sLog)
         {
             string sPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);            
-            // The parent folder is taken by cutting at the last backslash. For example, C:\X\Bin
-            // becomes C:\X.
-            int iResult = sPath.LastIndexOf("\\");
-            string sParentPath = sPath.Substring(0, iResult);       
+            // The parent folder: for example, C:\X\Bin becomes C:\X.
+            string sParentPath = Path.GetDirectoryName(sPath);       
                         
             string sFullLog = System.String.Format("{0:yyyy/MM/dd hh:mm:ss}", System.DateTime.Now) + " " + sLog;
             string sFileName = sParentPath + @"\Table\THCADOraBill.log";
@@ -1438,7 +1436,7 @@ namespace BribeTec
                 // The ini file is looked up in the "2010" folder beside the parent of the setting
                 // file's folder. For example, with C:\A\B\set.xml the path becomes
                 // C:\A\2010\THCADOraQualityConfig.ini.
-                string sConfigFile = sAppPath.Substring(0, sAppPath.LastIndexOf('\\')) + "\\2010\\THCADOraQualityConfig.ini";
+                string sConfigFile = System.IO.Path.GetDirectoryName(sAppPath) + "\\2010\\THCADOraQualityConfig.ini";
 
                 IniFile iniSetFile = new IniFile();
                 iniSetFile.FileName = sConfigFile;

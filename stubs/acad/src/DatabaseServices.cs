@@ -79,13 +79,49 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return m_values.ToArray();
         }
 
-        public IEnumerator GetEnumerator()
+        public ResultBufferEnumerator GetEnumerator()
         {
-            return m_values.GetEnumerator();
+            return new ResultBufferEnumerator(m_values);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         public void Dispose()
         {
+        }
+    }
+
+    public sealed class ResultBufferEnumerator : IEnumerator
+    {
+        private readonly List<TypedValue> m_values;
+        private int m_index = -1;
+
+        internal ResultBufferEnumerator(List<TypedValue> values)
+        {
+            m_values = values;
+        }
+
+        public TypedValue Current
+        {
+            get { return m_values[m_index]; }
+        }
+
+        object IEnumerator.Current
+        {
+            get { return Current; }
+        }
+
+        public bool MoveNext()
+        {
+            return ++m_index < m_values.Count;
+        }
+
+        public void Reset()
+        {
+            m_index = -1;
         }
     }
 

@@ -1,0 +1,37 @@
+using System.Windows.Forms;
+
+namespace DRATEMEXSpace
+{
+    /// <summary>
+    /// 调试: shows m_Debug, the script and the value it gave, until closed.
+    /// </summary>
+    public class dlgDebug : Form
+    {
+        public string m_Debug = "";
+
+        public dlgDebug()
+        {
+            TextBox txtDebug = new TextBox();
+            Button btnOK = new Button();
+            txtDebug.Name = "txtDebug";
+            txtDebug.Multiline = true;
+            txtDebug.ReadOnly = true;
+            txtDebug.ScrollBars = ScrollBars.Both;
+            txtDebug.WordWrap = false;
+            txtDebug.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            txtDebug.SetBounds(12, 12, 560, 300);
+            btnOK.Name = "btnOK";
+            btnOK.Text = "确定";
+            btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            btnOK.DialogResult = DialogResult.OK;
+            btnOK.SetBounds(497, 322, 75, 25);
+            this.AcceptButton = btnOK;
+            this.CancelButton = btnOK;
+            this.ClientSize = new System.Drawing.Size(584, 359);
+            this.Controls.AddRange(new Control[] { txtDebug, btnOK });
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.Text = "调试";
+            this.VisibleChanged += delegate { txtDebug.Text = m_Debug; };
+        }
+    }
+}
