@@ -41,8 +41,14 @@ namespace Oracle.ManagedDataAccess.Client
         internal static string ToPostgreSql(string oracle)
         {
             NpgsqlConnectionStringBuilder pg = new NpgsqlConnectionStringBuilder();
+            int port;
             pg.Host = Descriptor(oracle, "HOST");
-            pg.Port = int.Parse(Descriptor(oracle, "PORT"));
+            // A descriptor without a usable host or port fails when the connection opens, as
+            // Oracle's does, not here.
+            if (int.TryParse(Descriptor(oracle, "PORT"), out port))
+            {
+                pg.Port = port;
+            }
             pg.Database = Descriptor(oracle, "SID") ?? Descriptor(oracle, "SERVICE_NAME");
             pg.Username = Setting(oracle, "User Id");
             pg.Password = Setting(oracle, "Password");
