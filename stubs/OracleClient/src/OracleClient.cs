@@ -67,11 +67,6 @@ namespace Oracle.ManagedDataAccess.Client
             return m.Success ? m.Groups[2].Value.Trim() : null;
         }
 
-        public ConnectionState State
-        {
-            get { return m_connection.State; }
-        }
-
         public void Open()
         {
             m_connection.Open();
@@ -93,7 +88,7 @@ namespace Oracle.ManagedDataAccess.Client
         }
     }
 
-    public sealed class OracleTransaction : IDisposable
+    public sealed class OracleTransaction
     {
         internal readonly NpgsqlTransaction m_transaction;
 
@@ -110,11 +105,6 @@ namespace Oracle.ManagedDataAccess.Client
         public void Rollback()
         {
             m_transaction.Rollback();
-        }
-
-        public void Dispose()
-        {
-            m_transaction.Dispose();
         }
     }
 
@@ -139,11 +129,6 @@ namespace Oracle.ManagedDataAccess.Client
             m_parameters = parameters;
         }
 
-        public int Count
-        {
-            get { return m_parameters.Count; }
-        }
-
         public OracleParameter Add(OracleParameter parameter)
         {
             m_parameters.AddWithValue(parameter.ParameterName, parameter.Value ?? DBNull.Value);
@@ -151,7 +136,7 @@ namespace Oracle.ManagedDataAccess.Client
         }
     }
 
-    public sealed class OracleCommand : IDisposable
+    public sealed class OracleCommand
     {
         internal readonly NpgsqlCommand m_command;
         private OracleTransaction m_transaction;
@@ -184,18 +169,13 @@ namespace Oracle.ManagedDataAccess.Client
         {
             return m_command.ExecuteNonQuery();
         }
-
-        public void Dispose()
-        {
-            m_command.Dispose();
-        }
     }
 
     /// <summary>
     /// Fills a table from a select; with a connection string it opens and closes its own
     /// connection.
     /// </summary>
-    public sealed class OracleDataAdapter : IDisposable
+    public sealed class OracleDataAdapter
     {
         private readonly NpgsqlDataAdapter m_adapter;
 
@@ -215,16 +195,6 @@ namespace Oracle.ManagedDataAccess.Client
         public int Fill(DataTable dataTable)
         {
             return m_adapter.Fill(dataTable);
-        }
-
-        public int Fill(DataSet dataSet)
-        {
-            return m_adapter.Fill(dataSet);
-        }
-
-        public void Dispose()
-        {
-            m_adapter.Dispose();
         }
     }
 }

@@ -49,11 +49,11 @@ namespace ThoughtWorks.QRCode.Codec
         /// <summary>
         /// Where the encoder's data files live; QRCoder needs none.
         /// </summary>
-        public string WorkDirectory { get; private set; }
+        private string m_WorkDirectory;
 
         public void SetWorkDirectory(string path)
         {
-            WorkDirectory = path;
+            m_WorkDirectory = path;
         }
 
         public Bitmap Encode(string content)

@@ -18,7 +18,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         ForRead = 0,
         ForWrite = 1,
-        ForNotify = 2,
     }
 
     public enum AttachmentPoint
@@ -45,10 +44,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Value = value;
         }
 
-        public TypedValue(int typeCode) : this(typeCode, null)
-        {
-        }
-
         public short TypeCode { get; private set; }
         public object Value { get; private set; }
     }
@@ -72,11 +67,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void Add(TypedValue value)
         {
             m_values.Add(value);
-        }
-
-        public TypedValue[] AsArray()
-        {
-            return m_values.ToArray();
         }
 
         public ResultBufferEnumerator GetEnumerator()
@@ -210,16 +200,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private readonly List<ObjectId> m_ids = new List<ObjectId>();
 
-        public int Count
-        {
-            get { return m_ids.Count; }
-        }
-
-        public ObjectId this[int index]
-        {
-            get { return m_ids[index]; }
-        }
-
         public int Add(ObjectId id)
         {
             m_ids.Add(id);
@@ -342,11 +322,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void SetPointAt(short index, Point3d point)
         {
             m_points[index] = point;
-        }
-
-        public Point3d GetPointAt(short index)
-        {
-            return m_points[index];
         }
 
         internal override DBObject CloneObject()
@@ -525,16 +500,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public sealed class BlockTableRecord : SymbolTableRecord, IEnumerable
     {
         public const string ModelSpace = "*Model_Space";
-        public const string PaperSpace = "*Paper_Space";
 
         internal readonly List<ObjectId> m_entities = new List<ObjectId>();
 
         public Point3d Origin { get; set; }
-
-        public bool IsAnonymous
-        {
-            get { return Name.StartsWith("*U"); }
-        }
 
         public ObjectId AppendEntity(Entity entity)
         {
@@ -635,11 +604,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             m_done = true;
         }
 
-        public void Abort()
-        {
-            Dispose();
-        }
-
         /// <summary>
         /// Undoes, newest first, what the transaction did unless it was committed.
         /// </summary>
@@ -727,7 +691,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Dimscale = 1.0;
             BlockTable table = (BlockTable)Lookup(BlockTableId);
             table.Add(new BlockTableRecord { Name = BlockTableRecord.ModelSpace });
-            table.Add(new BlockTableRecord { Name = BlockTableRecord.PaperSpace });
         }
 
         public TransactionManager TransactionManager { get; private set; }
@@ -851,7 +814,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (ObjectId id in (BlockTable)Lookup(BlockTableId))
             {
                 BlockTableRecord btr = (BlockTableRecord)Lookup(id);
-                if (!btr.Name.StartsWith("*Model_Space") && !btr.Name.StartsWith("*Paper_Space"))
+                if (btr.Name != BlockTableRecord.ModelSpace)
                 {
                     yield return "Block " + btr.Name + " " + btr.Origin + ": " + btr.Cast<ObjectId>().Count() + " entities";
                 }

@@ -178,11 +178,6 @@ namespace Autodesk.AutoCAD.EditorInput
             Console.Write(message);
         }
 
-        public void WriteMessage(string message, params object[] parameter)
-        {
-            Console.Write(message, parameter);
-        }
-
         /// <summary>
         /// Writes the prompt and reads the answer's line; null when it is empty or input has ended.
         /// </summary>
