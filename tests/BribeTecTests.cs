@@ -212,9 +212,9 @@ namespace Tests
             System.Data.DataTable table = new System.Data.DataTable();
             new System.Data.Odbc.OdbcDataAdapter("select THID, 序号, 件号, 名称 from TargetTable", ZalvaVioTests.Access(temp)).Fill(table);
             // The row without a part number follows the last run of its owning code (B).
-            Assert.Equal(new[] { "w", "v", "z", "y", "x" }, table.Rows.Cast<System.Data.DataRow>().Select(r => r["名称"].ToString()));
-            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, table.Rows.Cast<System.Data.DataRow>().Select(r => r["THID"].ToString()));
-            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, table.Rows.Cast<System.Data.DataRow>().Select(r => r["序号"].ToString()));
+            Assert.Equal(new[] { "w", "v", "z", "y", "x" }, ZalvaVioTests.Column(table, "名称"));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, ZalvaVioTests.Column(table, "THID"));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, ZalvaVioTests.Column(table, "序号"));
         }
 
         [Fact]

@@ -58,7 +58,7 @@ INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}',
             return dir;
         }
 
-        static string[] Column(DataTable table, string name)
+        internal static string[] Column(DataTable table, string name)
         {
             return table.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();
         }

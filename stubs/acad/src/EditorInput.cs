@@ -225,12 +225,20 @@ namespace Autodesk.AutoCAD.EditorInput
             return result;
         }
 
-        public PromptDoubleResult GetDistance(PromptDistanceOptions options)
+        /// <summary>
+        /// Reads one number and gives it times the scale.
+        /// </summary>
+        private static PromptDoubleResult Number(string message, double scale)
         {
-            string[] answer = Answer(options.Message);
+            string[] answer = Answer(message);
             double[] v;
             bool valid = Numbers(answer, 1, out v) && answer.Length == 1;
-            return new PromptDoubleResult(Status(answer, valid), v[0]);
+            return new PromptDoubleResult(Status(answer, valid), v[0] * scale);
+        }
+
+        public PromptDoubleResult GetDistance(PromptDistanceOptions options)
+        {
+            return Number(options.Message, 1);
         }
 
         /// <summary>
@@ -239,10 +247,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptDoubleResult GetAngle(PromptAngleOptions options)
         {
             if (PromptingForAngle != null) PromptingForAngle(this, new PromptAngleOptionsEventArgs(options));
-            string[] answer = Answer(options.Message);
-            double[] v;
-            bool valid = Numbers(answer, 1, out v) && answer.Length == 1;
-            PromptDoubleResult result = new PromptDoubleResult(Status(answer, valid), v[0] * Math.PI / 180.0);
+            PromptDoubleResult result = Number(options.Message, Math.PI / 180.0);
             if (PromptedForAngle != null) PromptedForAngle(this, new PromptDoubleResultEventArgs(result));
             return result;
         }
