@@ -11,20 +11,37 @@ namespace ZalvaVio
     {
         public Image m_Image;
 
+        private PictureBox picView;
+
         public frmFullView()
         {
-            PictureBox picView = new PictureBox();
-            picView.Name = "picView";
-            picView.Dock = DockStyle.Fill;
-            picView.SizeMode = PictureBoxSizeMode.Zoom;
-            picView.Click += delegate { this.Close(); };
-            this.Controls.Add(picView);
+            this.picView = new PictureBox();
+            this.picView.Name = "picView";
+            this.picView.Dock = DockStyle.Fill;
+            this.picView.SizeMode = PictureBoxSizeMode.Zoom;
+            this.picView.Click += new EventHandler(this.picView_Click);
+            this.Controls.Add(this.picView);
             this.BackColor = Color.White;
             this.KeyPreview = true;
-            this.KeyDown += delegate { this.Close(); };
+            this.KeyDown += new KeyEventHandler(this.frmFullView_KeyDown);
             this.WindowState = FormWindowState.Maximized;
             this.Text = "全屏显示";
-            this.Load += delegate { picView.Image = m_Image; };
+            this.Load += new EventHandler(this.frmFullView_Load);
+        }
+
+        private void frmFullView_Load(object sender, EventArgs e)
+        {
+            this.picView.Image = m_Image;
+        }
+
+        private void picView_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        private void frmFullView_KeyDown(object sender, KeyEventArgs e)
+        {
+            this.Close();
         }
     }
 }

@@ -11,11 +11,16 @@ namespace XMLModel
     {
         private string m_FileName;
         private XmlDocument m_Document;
-        public string ErrorMessage = "";
+        private string m_Error = "";
 
         public CXMLFile(string sFileName)
         {
             m_FileName = sFileName;
+        }
+
+        public string ErrorMessage
+        {
+            get { return m_Error; }
         }
 
         /// <summary>
@@ -26,7 +31,7 @@ namespace XMLModel
         {
             if (!System.IO.File.Exists(m_FileName))
             {
-                ErrorMessage = "Can't find xml file \"" + m_FileName + "\"";
+                m_Error = "Can't find xml file \"" + m_FileName + "\"";
                 return -1;
             }
             try
@@ -38,7 +43,7 @@ namespace XMLModel
             }
             catch (Exception ex)
             {
-                ErrorMessage = ex.Message;
+                m_Error = ex.Message;
                 return -2;
             }
         }

@@ -14,10 +14,7 @@ namespace AxTHCalcExExample
         static int Main(string[] args)
         {
             AxTHCalcEx.AxTH_CalcEx calc = new AxTHCalcEx.AxTH_CalcEx();
-            calc.GetPropValue += delegate (object sender, AxTHCalcEx.__TH_CalcEx_GetPropValueEvent e)
-            {
-                e.theFlag = e.propName.StartsWith("Is");
-            };
+            calc.GetPropValue += new AxTHCalcEx.__TH_CalcEx_GetPropValueEventHandler(calc_GetPropValue);
             AxTHCalcEx.AxTH_CalcExEventMulticaster control = new AxTHCalcEx.AxTH_CalcExEventMulticaster(calc);
             string[] names = args.Length > 0 ? args : new string[] { "IsVisible", "Width" };
             foreach (string name in names)
@@ -35,6 +32,11 @@ namespace AxTHCalcExExample
                 Console.WriteLine("RunCalc without a control: " + ex.GetType().Name + ": " + ex.Message);
             }
             return 0;
+        }
+
+        static void calc_GetPropValue(object sender, AxTHCalcEx.__TH_CalcEx_GetPropValueEvent e)
+        {
+            e.theFlag = e.propName.StartsWith("Is");
         }
     }
 }

@@ -47,11 +47,36 @@ namespace ZalvaVioExample
             Controls.Add(split);
             ClientSize = new Size(900, 700);
             split.SplitterDistance = 380;
-            m_Data.RefreshData += delegate { LoadData(false); };
-            m_Data.OnResDataFilter += delegate { LoadData(true); };
-            m_Data.OnFullWindow += delegate { WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized; };
-            m_Data.DataRowIndexChanged += delegate { ShowPicture(); };
-            Shown += delegate { LoadData(m_FilterId != 0); };
+            m_Data.RefreshData += new EventHandler(this.m_Data_RefreshData);
+            m_Data.OnResDataFilter += new EventHandler(this.m_Data_OnResDataFilter);
+            m_Data.OnFullWindow += new EventHandler(this.m_Data_OnFullWindow);
+            m_Data.DataRowIndexChanged += new EventHandler(this.m_Data_DataRowIndexChanged);
+            Shown += new EventHandler(this.ResForm_Shown);
+        }
+
+        private void ResForm_Shown(object sender, EventArgs e)
+        {
+            LoadData(m_FilterId != 0);
+        }
+
+        private void m_Data_RefreshData(object sender, EventArgs e)
+        {
+            LoadData(false);
+        }
+
+        private void m_Data_OnResDataFilter(object sender, EventArgs e)
+        {
+            LoadData(true);
+        }
+
+        private void m_Data_OnFullWindow(object sender, EventArgs e)
+        {
+            WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
+        }
+
+        private void m_Data_DataRowIndexChanged(object sender, EventArgs e)
+        {
+            ShowPicture();
         }
 
         private void LoadData(bool bFilter)
@@ -81,6 +106,10 @@ namespace ZalvaVioExample
             else if (value is string && File.Exists((string)value))
             {
                 m_Picture.Image = Image.FromFile((string)value);
+            }
+            else
+            {
+                m_Picture.Image = null;
             }
         }
     }

@@ -18,11 +18,12 @@ namespace BribeTec
         public int m_SelectedRow = -1;
 
         private DataGridView grdTable;
+        private Button btnOK;
 
         public dlgShowTable()
         {
             this.grdTable = new DataGridView();
-            Button btnOK = new Button();
+            this.btnOK = new Button();
             Button btnCancel = new Button();
             this.grdTable.Name = "grdTable";
             this.grdTable.ReadOnly = true;
@@ -31,21 +32,21 @@ namespace BribeTec
             this.grdTable.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.grdTable.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.grdTable.SetBounds(12, 12, 560, 300);
-            this.grdTable.CellDoubleClick += delegate { btnOK.PerformClick(); };
-            btnOK.Name = "btnOK";
-            btnOK.Text = "确定";
-            btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            btnOK.SetBounds(416, 322, 75, 25);
-            btnOK.Click += new EventHandler(this.btnOK_Click);
+            this.grdTable.CellDoubleClick += new DataGridViewCellEventHandler(this.grdTable_CellDoubleClick);
+            this.btnOK.Name = "btnOK";
+            this.btnOK.Text = "确定";
+            this.btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            this.btnOK.SetBounds(416, 322, 75, 25);
+            this.btnOK.Click += new EventHandler(this.btnOK_Click);
             btnCancel.Name = "btnCancel";
             btnCancel.Text = "取消";
             btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             btnCancel.DialogResult = DialogResult.Cancel;
             btnCancel.SetBounds(497, 322, 75, 25);
-            this.AcceptButton = btnOK;
+            this.AcceptButton = this.btnOK;
             this.CancelButton = btnCancel;
             this.ClientSize = new System.Drawing.Size(584, 359);
-            this.Controls.AddRange(new Control[] { this.grdTable, btnOK, btnCancel });
+            this.Controls.AddRange(new Control[] { this.grdTable, this.btnOK, btnCancel });
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Load += new EventHandler(this.dlgShowTable_Load);
         }
@@ -56,13 +57,28 @@ namespace BribeTec
             this.grdTable.DataSource = m_tblSource;
             foreach (DataGridViewColumn col in this.grdTable.Columns)
             {
-                int i = m_ayColumn.FindIndex(s => string.Compare(s, col.DataPropertyName, true) == 0);
+                int i = -1;
+                for (int j = 0; j < m_ayColumn.Count && i < 0; j++)
+                {
+                    if (string.Compare(m_ayColumn[j], col.DataPropertyName, true) == 0)
+                    {
+                        i = j;
+                    }
+                }
                 col.SortMode = DataGridViewColumnSortMode.NotSortable;
                 col.Visible = m_ayColumn.Count == 0 || i >= 0;
                 if (i >= 0 && i < m_ayTitle.Count)
                 {
                     col.HeaderText = m_ayTitle[i];
                 }
+            }
+        }
+
+        private void grdTable_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+            {
+                this.btnOK.PerformClick();
             }
         }
 

@@ -9,17 +9,19 @@ namespace DRATEMEXSpace
     {
         public string m_Debug = "";
 
+        private TextBox txtDebug;
+
         public dlgDebug()
         {
-            TextBox txtDebug = new TextBox();
+            this.txtDebug = new TextBox();
             Button btnOK = new Button();
-            txtDebug.Name = "txtDebug";
-            txtDebug.Multiline = true;
-            txtDebug.ReadOnly = true;
-            txtDebug.ScrollBars = ScrollBars.Both;
-            txtDebug.WordWrap = false;
-            txtDebug.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            txtDebug.SetBounds(12, 12, 560, 300);
+            this.txtDebug.Name = "txtDebug";
+            this.txtDebug.Multiline = true;
+            this.txtDebug.ReadOnly = true;
+            this.txtDebug.ScrollBars = ScrollBars.Both;
+            this.txtDebug.WordWrap = false;
+            this.txtDebug.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.txtDebug.SetBounds(12, 12, 560, 300);
             btnOK.Name = "btnOK";
             btnOK.Text = "确定";
             btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
@@ -28,10 +30,15 @@ namespace DRATEMEXSpace
             this.AcceptButton = btnOK;
             this.CancelButton = btnOK;
             this.ClientSize = new System.Drawing.Size(584, 359);
-            this.Controls.AddRange(new Control[] { txtDebug, btnOK });
+            this.Controls.AddRange(new Control[] { this.txtDebug, btnOK });
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "调试";
-            this.VisibleChanged += delegate { txtDebug.Text = m_Debug; };
+            this.VisibleChanged += new System.EventHandler(this.dlgDebug_VisibleChanged);
+        }
+
+        private void dlgDebug_VisibleChanged(object sender, System.EventArgs e)
+        {
+            this.txtDebug.Text = m_Debug;
         }
     }
 }

@@ -13,7 +13,6 @@ namespace Oracle.ManagedDataAccess.Client
     public sealed class OracleConnection : IDisposable
     {
         internal NpgsqlConnection m_connection = new NpgsqlConnection();
-        private string m_connectionString = "";
 
         public OracleConnection()
         {
@@ -30,12 +29,7 @@ namespace Oracle.ManagedDataAccess.Client
         /// </summary>
         public string ConnectionString
         {
-            get { return m_connectionString; }
-            set
-            {
-                m_connectionString = value;
-                m_connection.ConnectionString = ToPostgreSql(value);
-            }
+            set { m_connection.ConnectionString = ToPostgreSql(value); }
         }
 
         internal static string ToPostgreSql(string oracle)
@@ -49,7 +43,7 @@ namespace Oracle.ManagedDataAccess.Client
             {
                 pg.Port = port;
             }
-            pg.Database = Descriptor(oracle, "SID") ?? Descriptor(oracle, "SERVICE_NAME");
+            pg.Database = Descriptor(oracle, "SID");
             pg.Username = Setting(oracle, "User Id");
             pg.Password = Setting(oracle, "Password");
             return pg.ConnectionString;
@@ -116,8 +110,8 @@ namespace Oracle.ManagedDataAccess.Client
             Value = obj;
         }
 
-        public string ParameterName { get; set; }
-        public object Value { get; set; }
+        public string ParameterName { get; private set; }
+        public object Value { get; private set; }
     }
 
     public sealed class OracleParameterCollection
@@ -139,7 +133,6 @@ namespace Oracle.ManagedDataAccess.Client
     public sealed class OracleCommand
     {
         internal readonly NpgsqlCommand m_command;
-        private OracleTransaction m_transaction;
 
         public OracleCommand(string cmdText, OracleConnection conn)
         {
@@ -155,12 +148,7 @@ namespace Oracle.ManagedDataAccess.Client
 
         public OracleTransaction Transaction
         {
-            get { return m_transaction; }
-            set
-            {
-                m_transaction = value;
-                m_command.Transaction = value == null ? null : value.m_transaction;
-            }
+            set { m_command.Transaction = value == null ? null : value.m_transaction; }
         }
 
         public OracleParameterCollection Parameters { get; private set; }

@@ -47,13 +47,11 @@ namespace ThoughtWorks.QRCode.Codec
         public int QRCodeVersion { get; set; }
 
         /// <summary>
-        /// Where the encoder's data files live; QRCoder needs none.
+        /// Where the encoder's data files live: this encoder needs no data folder, so the path is
+        /// not kept.
         /// </summary>
-        private string m_WorkDirectory;
-
         public void SetWorkDirectory(string path)
         {
-            m_WorkDirectory = path;
         }
 
         public Bitmap Encode(string content)

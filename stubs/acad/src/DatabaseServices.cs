@@ -40,11 +40,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public TypedValue(int typeCode, object value) : this()
         {
-            TypeCode = (short)typeCode;
             Value = value;
         }
 
-        public short TypeCode { get; private set; }
         public object Value { get; private set; }
     }
 
@@ -57,11 +55,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public ResultBuffer()
         {
-        }
-
-        public ResultBuffer(params TypedValue[] values)
-        {
-            m_values.AddRange(values);
         }
 
         public void Add(TypedValue value)
@@ -527,15 +520,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// </summary>
     public sealed class DatabaseSummaryInfo
     {
-        internal DatabaseSummaryInfo(string title, OrderedDictionary custom)
+        internal DatabaseSummaryInfo(OrderedDictionary custom)
         {
-            Title = title;
             m_custom = custom;
         }
 
         internal readonly OrderedDictionary m_custom;
-
-        public string Title { get; private set; }
     }
 
     public sealed class DatabaseSummaryInfoBuilder
@@ -543,7 +533,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public DatabaseSummaryInfoBuilder()
         {
             CustomPropertyTable = new OrderedDictionary();
-            Title = "";
         }
 
         public DatabaseSummaryInfoBuilder(DatabaseSummaryInfo info)
@@ -553,11 +542,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 CustomPropertyTable.Add(de.Key, de.Value);
             }
-            Title = info.Title;
         }
 
         public IDictionary CustomPropertyTable { get; private set; }
-        public string Title { get; set; }
 
         public DatabaseSummaryInfo ToDatabaseSummaryInfo()
         {
@@ -566,7 +553,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 custom.Add(de.Key, de.Value);
             }
-            return new DatabaseSummaryInfo(Title, custom);
+            return new DatabaseSummaryInfo(custom);
         }
     }
 

@@ -10,12 +10,8 @@ namespace Autodesk.AutoCAD.EditorInput
 {
     public enum PromptStatus
     {
-        None = 5000,
-        Modeless = 5027,
-        Other = -5999,
         Cancel = -5002,
         Error = -5001,
-        Keyword = -5005,
         OK = 5100,
     }
 

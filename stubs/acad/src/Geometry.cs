@@ -103,16 +103,9 @@ namespace Autodesk.AutoCAD.Colors
 {
     public sealed class Color
     {
-        private Color(System.Drawing.Color value)
-        {
-            ColorValue = value;
-        }
-
-        public System.Drawing.Color ColorValue { get; private set; }
-
         public static Color FromColor(System.Drawing.Color value)
         {
-            return new Color(value);
+            return new Color();
         }
     }
 }
