@@ -68,9 +68,9 @@ namespace Tests
             Defaults();
             // Column 1 (名称) is not in EventTitle.
             Assert.Equal(new object[] { -5001, "#MSG#=" }, Row("LSP_MXB_TargetCell", "ActiveColumn=1", "材料代码=B-10", "名称=x"));
-            // A non-integer ActiveColumn is an ordinary cell, so no column is active and the gate
-            // is passed; strings without a name are dropped and take no column.
-            Assert.Equal(5100, Row("LSP_MXB_TargetCell", "junk", "=x", "ActiveColumn=a", "材料代码=B-10")[0]);
+            // A non-integer ActiveColumn is an ordinary cell and takes column 0, so column 1 is
+            // 材料代码; strings without a name are dropped and take no column.
+            Assert.Equal(5100, Row("LSP_MXB_TargetCell", "junk", "=x", "ActiveColumn=1", "ActiveColumn=a", "材料代码=B-10", "名称=x")[0]);
 
             BribeTec.Settings("Support/WELRETRAOraQualityConfig.ini", "EventTitle=材料代码", "EventTitle=材料代码\nExpt=名称=^钢,规格!=.");
             Assert.Equal(5100, Row("LSP_MXB_TargetCell", "ActiveColumn=0", "材料代码=B-10", "名称=钢板")[0]);
@@ -96,17 +96,30 @@ namespace Tests
             Defaults();
             Assert.Equal(new object[] { 5100, "#MSG#=", 1, "材料代码=B-10", "名称=钢板", "规格=10mm", 0 },
                 Row("LSP_MXB_QueryCell", "ActiveColumn=1", "材料代码=", "名称=钢板"));
-            Ui.AnswerDialog("dlgShowTable", dlg =>
+            string[] titles = null;
+            object[] picked;
+            using (Ui.AnswerDialog("dlgShowTable", dlg =>
             {
                 DataGridView grid = Ui.Find<DataGridView>(dlg, "grdTable");
-                Assert.Contains("名称", grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
-                grid.CurrentCell = grid.Rows[1].Cells[0];
+                titles = grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToArray();
+                foreach (DataGridViewRow row in grid.Rows)
+                {
+                    if (row.Cells.Cast<DataGridViewCell>().Any(c => "P-16".Equals(c.Value)))
+                    {
+                        grid.CurrentCell = row.Cells[0];
+                    }
+                }
                 Ui.Find<Button>(dlg, "btnOK").PerformClick();
-            });
-            Assert.Equal(new object[] { 5100, "#MSG#=", 1, "材料代码=P-16", "名称=螺栓", "规格=M16", 0 },
-                Row("LSP_MXB_QueryCell", "ActiveColumn=1", "名称=螺"));
-            Ui.AnswerDialog("dlgShowTable", dlg => Ui.Find<Button>(dlg, "btnCancel").PerformClick());
-            Assert.Equal(new object[] { 5100, "#MSG#=", 1, 0 }, Row("LSP_MXB_QueryCell", "ActiveColumn=1", "名称=螺"));
+            }))
+            {
+                picked = Row("LSP_MXB_QueryCell", "ActiveColumn=1", "名称=螺");
+            }
+            Assert.Contains("名称", titles);
+            Assert.Equal(new object[] { 5100, "#MSG#=", 1, "材料代码=P-16", "名称=螺栓", "规格=M16", 0 }, picked);
+            using (Ui.AnswerDialog("dlgShowTable", dlg => Ui.Find<Button>(dlg, "btnCancel").PerformClick()))
+            {
+                Assert.Equal(new object[] { 5100, "#MSG#=", 1, 0 }, Row("LSP_MXB_QueryCell", "ActiveColumn=1", "名称=螺"));
+            }
             Assert.Equal(new object[] { 5100, "#MSG#=无匹配记录", 1, 0 }, Row("LSP_MXB_QueryCell", "ActiveColumn=1", "名称=铜"));
         }
 

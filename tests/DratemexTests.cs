@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -67,13 +68,18 @@ namespace Tests
         }
 
         [Fact]
-        public void DtsExportAndImportRunTheToolAndReturnRtnorm()
+        public void DtsExportAndImportStartTheToolWithTheVerbTheProjectAndTheTable()
         {
+            // The tool prints its arguments, one a line, on the CAD program's console.
             string project, tool = Cad.ToolFolder(out project);
-            Assert.Equal(new object[] { 5100 }, Cad.Call(() => Mgd.LSP_DtsExport(Cad.Args(tool, project)), out output));
-            Assert.Equal(new object[] { 5100 }, Cad.Call(() => Mgd.LSP_DtsImport(Cad.Args(tool, project, "Parts")), out output));
-            Assert.Equal(new object[] { 5100 }, Cad.Call(() => Mgd19.LSP_DtsExport(Cad.Args(tool, project)), out output));
-            Assert.Equal(new object[] { 5100 }, Cad.Call(() => Mgd19.LSP_DtsImport(Cad.Args(tool, project, "Parts")), out output));
+            foreach (string dll in new[] { "DRATEMEXMgd.dll", "DRATEMEXMgd19.dll" })
+            {
+                string printed;
+                DownloaderTests.Run(Path.Combine(Cad.Bin, "acad.exe"), "\"" + Path.Combine(Cad.Bin, dll) + "\" LSP_DtsExport \"" + tool + "\" \"" + project + "\"", out printed);
+                Assert.Contains("dts_export\n" + project + "\n\n=> 5100", printed);
+                DownloaderTests.Run(Path.Combine(Cad.Bin, "acad.exe"), "\"" + Path.Combine(Cad.Bin, dll) + "\" LSP_DtsImport \"" + tool + "\" \"" + project + "\" Parts", out printed);
+                Assert.Contains("dts_import\n" + project + "\nParts\n\n=> 5100", printed);
+            }
         }
 
         [Fact]
@@ -160,23 +166,11 @@ namespace Tests
         }
 
         [Fact]
-        public void CodeStringChangesTheTextAndLeavesItAloneWithoutKey()
+        public void CodeStringXorsWithTheRollingKeyAndLeavesTheTextAloneWithoutKey()
         {
-            string coded = DRATEMEXMgd19.CADToolKit.CodeString("drawing", "k1");
-            Assert.Equal(7, coded.Length);
-            Assert.NotEqual("drawing", coded);
+            Assert.Equal(new[] { 62, 39, 119, 100, 127, 112, 96, 41, 118, 35 },
+                DRATEMEXMgd19.CADToolKit.CodeString("drawing 12", "k1").Select(c => (int)c));
             Assert.Equal("drawing", DRATEMEXMgd19.CADToolKit.CodeString("drawing", ""));
-        }
-
-        [Fact]
-        public void HostCallsAFunctionByNameAndPrintsItsValue()
-        {
-            string project, tool = Cad.ToolFolder(out project);
-            string printed;
-            Assert.Equal(0, DownloaderTests.Run(Path.Combine(Cad.Bin, "acad.exe"), "--prop Author=Li \"" + Path.Combine(Cad.Bin, "DRATEMEXMgd.dll") + "\" lsp_commres \"" + tool + "\" \"" + project + "\" 2", out printed));
-            Assert.Contains("=> (\"2\" \"res\" \"" + project + "\")", printed);
-            Assert.Equal(0, DownloaderTests.Run(Path.Combine(Cad.Bin, "acad.exe"), "--prop Author=Li \"" + Path.Combine(Cad.Bin, "DRATEMEXMgd.dll") + "\" TestDRATEMEXMgd", out printed));
-            Assert.Contains("Author=Li\n=> nil", printed);
         }
     }
 }

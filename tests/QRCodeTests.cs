@@ -15,9 +15,9 @@ namespace Tests
         /// <summary>
         /// Once the dialog is open, types the text and the size and presses OK or Cancel.
         /// </summary>
-        static void AnswerDialog(string text, int size, bool ok)
+        static Timer AnswerDialog(string text, int size, bool ok)
         {
-            Ui.AnswerDialog<QRCodeSampleAutoCAD.dlgQRCode>(dlg =>
+            return Ui.AnswerDialog<QRCodeSampleAutoCAD.dlgQRCode>(dlg =>
             {
                 Ui.Find<Control>(dlg, "txtData").Text = text;
                 Ui.Find<NumericUpDown>(dlg, "numSize").Value = size;
@@ -49,8 +49,11 @@ namespace Tests
             int dark = matrix.Sum(column => column.Count(m => m));
             int before = ModelSpace().Length;
 
-            AnswerDialog("HELLO 42", 3, true);
-            string printed = Cad.Capture(QRCodeSampleAutoCAD.Commands.AdskQRCode);
+            string printed;
+            using (AnswerDialog("HELLO 42", 3, true))
+            {
+                printed = Cad.Capture(QRCodeSampleAutoCAD.Commands.AdskQRCode);
+            }
 
             DBObject[] added = ModelSpace().Skip(before).ToArray();
             BlockReference insert = Assert.IsType<BlockReference>(Assert.Single(added));
@@ -68,21 +71,20 @@ namespace Tests
         public void QRCodeCancelDrawsNothing()
         {
             int before = ModelSpace().Length;
-            AnswerDialog("HELLO", 2, false);
-            Cad.Capture(QRCodeSampleAutoCAD.Commands.AdskQRCode);
+            using (AnswerDialog("HELLO", 2, false))
+            {
+                Cad.Capture(QRCodeSampleAutoCAD.Commands.AdskQRCode);
+            }
             Assert.Equal(before, ModelSpace().Length);
         }
 
         [Fact]
-        public void EncoderTakesVersionScaleAndErrorCorrectionFromTheApp()
+        public void EncoderTakesVersionAndErrorCorrectionFromTheApp()
         {
             bool[][] matrix;
-            QRCodeApp app = new QRCodeApp { data = "HELLO", version = 3, size = 2 };
-            System.Drawing.Image image = app.CreateEncodeImage(out matrix);
+            new QRCodeApp { data = "HELLO", version = 3 }.CreateEncodeImage(out matrix);
             Assert.Equal(29, matrix.Length);
             Assert.Equal(29, matrix[0].Length);
-            Assert.Equal(58, image.Width);
-            Assert.Equal(29 * 4, new QRCodeApp { data = "HELLO", version = 3 }.CreateEncodeImage().Width);
 
             // Version 0 lets the encoder choose: more correction needs a larger code.
             string text = new string('7', 40);

@@ -12,17 +12,19 @@ namespace Tests
     public static class Ui
     {
         /// <summary>
-        /// Once a dialog of type T is open, hands it to answer (which closes it).
+        /// Once a dialog of type T is open, hands it to answer, which records what it shows and
+        /// closes it (an assertion there would be raised on the timer); disposing the timer at the
+        /// test's end keeps it from answering a later test's dialog.
         /// </summary>
-        public static void AnswerDialog<T>(Action<T> answer) where T : Form
+        public static Timer AnswerDialog<T>(Action<T> answer) where T : Form
         {
-            AnswerDialog(typeof(T).Name, dlg => answer((T)dlg));
+            return AnswerDialog(typeof(T).Name, dlg => answer((T)dlg));
         }
 
         /// <summary>
         /// The same for a dialog known by its type's name, from an assembly loaded at run time.
         /// </summary>
-        public static void AnswerDialog(string typeName, Action<Form> answer)
+        public static Timer AnswerDialog(string typeName, Action<Form> answer)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
@@ -35,6 +37,7 @@ namespace Tests
                 }
             };
             timer.Start();
+            return timer;
         }
 
         public static T Part<T>(object owner, string name)

@@ -168,11 +168,11 @@ INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}',
             // Every key in the same column.
             Search(control, "plate steel");
             Assert.Equal(new[] { "C0" }, Shown(control));
-            // Code column only: "C" is in every code.
-            Search(control, "C", 1);
-            Assert.Equal(5, Shown(control).Length);
-            Search(control, "C 3", 1);
-            Assert.Equal(new[] { "C3" }, Shown(control));
+            // Name column only: "c" is in every code, but among the names only in "copper".
+            Search(control, "C", 2);
+            Assert.Equal(new[] { "C2", "C4" }, Shown(control));
+            Search(control, "C tube", 2);
+            Assert.Equal(new[] { "C4" }, Shown(control));
 
             Search(control, "tube");
             Ui.Part<CheckBox>(control, "chkQuery").Checked = true;
@@ -198,22 +198,28 @@ INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}',
         public void SortDialogOrdersRowsAndFieldDialogHidesTheOthers()
         {
             ResDataControl control = Control(Parts(5));
-            Ui.AnswerDialog<dlgDataTableSort>(dlg =>
+            string[] fields = null;
+            using (Ui.AnswerDialog<dlgDataTableSort>(dlg =>
             {
-                Assert.Contains("Len", dlg.m_ayFields);
+                fields = dlg.m_ayFields.ToArray();
                 Ui.Find<DataGridView>(dlg, "grdSort").Rows.Add("Len", true);
                 Ui.Find<Button>(dlg, "btnOK").PerformClick();
-            });
-            Ui.Part<ToolStripButton>(control, "btnDataSort").PerformClick();
+            }))
+            {
+                Ui.Part<ToolStripButton>(control, "btnDataSort").PerformClick();
+            }
+            Assert.Contains("Len", fields);
             Assert.Equal(new[] { "C2", "C4", "C1", "C3", "C0" }, Shown(control));
 
-            Ui.AnswerDialog<frmComResSelectField>(dlg =>
+            using (Ui.AnswerDialog<frmComResSelectField>(dlg =>
             {
                 CheckedListBox list = Ui.Find<CheckedListBox>(dlg, "lstFields");
                 list.SetItemChecked(list.Items.IndexOf("Name"), false);
                 Ui.Find<Button>(dlg, "btnOK").PerformClick();
-            });
-            Ui.Part<ToolStripButton>(control, "btnDataSelField").PerformClick();
+            }))
+            {
+                Ui.Part<ToolStripButton>(control, "btnDataSelField").PerformClick();
+            }
             DataGridView grid = Ui.Part<DataGridView>(control, "grdData");
             Assert.False(grid.Columns["Name"].Visible);
             Assert.True(grid.Columns["Code"].Visible);
