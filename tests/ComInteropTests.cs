@@ -87,6 +87,13 @@ namespace Tests
             // Marshal.ReleaseComObject, which needs a real COM object: it stops there.
             Assert.Throws<ArgumentException>(() => events.GetPropValue -= second);
             Assert.Equal(new[] { 100, 101 }, point.Unadvised);
+
+            // Dispose unadvises the sinks left, then stops at Marshal.ReleaseComObject.
+            point = new TestConnectionPoint();
+            events = TestConnectionPoint.Provider<THCalcEx.__TH_CalcEx_Event>(typeof(THCalcEx.TH_CalcExClass), "THCalcEx.__TH_CalcEx_EventProvider", point);
+            events.GetPropValue += first;
+            Assert.Throws<ArgumentException>(() => ((IDisposable)events).Dispose());
+            Assert.Equal(new[] { 100 }, point.Unadvised);
         }
 
         [Fact]

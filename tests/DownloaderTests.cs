@@ -65,12 +65,25 @@ namespace Tests
         {
             string dir = TempDir();
             string missing = Path.Combine(dir, "missing.txt");
+            string target = Path.Combine(dir, "t.txt");
+            File.WriteAllText(target, "old");
             File.Delete(Log);
-            Assert.Equal(2, Run(Exe, "\"" + new Uri(missing).AbsoluteUri + "\" \"" + Path.Combine(dir, "t.txt") + "\"", out _));
+            Assert.Equal(2, Run(Exe, "\"" + new Uri(missing).AbsoluteUri + "\" \"" + target + "\"", out _));
+            Assert.Equal("old", File.ReadAllText(target));
             string log = File.ReadAllText(Log);
             Assert.Matches(@"ResultCode = -\d+", log);
             Assert.Contains("ResultMessage = \"", log);
             Assert.Contains("missing.txt", log);
+        }
+
+        [Fact]
+        public void LogThatCannotBeWrittenLeavesTheExitCode()
+        {
+            string dir = TempDir();
+            string exe = Path.Combine(dir, "downloader.exe");
+            File.Copy(Exe, exe);
+            Directory.CreateDirectory(exe + ".log");
+            Assert.Equal(2, Run(exe, "\"" + new Uri(Path.Combine(dir, "missing.txt")).AbsoluteUri + "\" \"" + Path.Combine(dir, "t.txt") + "\"", out _));
         }
     }
 }

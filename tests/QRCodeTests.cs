@@ -99,8 +99,10 @@ namespace Tests
         {
             bool[][] matrix;
             QRCodeApp app = new QRCodeApp { data = "  " };
-            app.CreateEncodeImage(out matrix);
+            Assert.Null(app.CreateEncodeImage(out matrix));
+            Assert.Null(matrix);
             Assert.Equal("Data must not be empty.", app.ErrorMessage);
+            Assert.Null(app.CreateEncodeImage());
         }
     }
 }

@@ -53,6 +53,14 @@ namespace Tests
             typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip, new object[] { new ToolStripItemClickedEventArgs(item) });
         }
 
+        /// <summary>
+        /// A mouse event at (x, y) with the left button, as the control's handler gets it.
+        /// </summary>
+        public static void Mouse(Control control, string handler, int x, int y)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];

@@ -52,6 +52,7 @@ INSERT INTO ResTablePrptys VALUES (11, 2, 0, 0, 'Parts', '', 'Select Code from P
 INSERT INTO ResTablePrptys VALUES (12, 3, 0, 0, 'HG.PARTS', '', '*', 'CODE', '0');
 INSERT INTO Filter VALUES (5, 'Len>100', '{0}', 1);
 INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}', 1);
+INSERT INTO Filter VALUES (7, 'Len>100', '{0}', NULL);
 ", Access(parts), parts, OracleLogin));
             Sqlite(parts, "CREATE TABLE Parts (Code TEXT, Name TEXT, Len REAL, Pic TEXT);" +
                 "INSERT INTO Parts VALUES ('B1','plate copper',200,'b1.png'),('A1','plate steel',120,'a1.png'),('A2','tube steel',80,'a2.png');");
@@ -86,6 +87,9 @@ INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}',
             Assert.Equal(new[] { "A2" }, Column(modal.GetComResDataFilter(10, 6, out error), "Code"));
             // No such filter: the resource unfiltered.
             Assert.Equal(3, modal.GetComResDataFilter(10, 99, out error).Rows.Count);
+            // A filter row without its type: no data, and the error tells why.
+            Assert.Null(modal.GetComResDataFilter(10, 7, out error));
+            Assert.NotEqual("", error);
         }
 
         [Fact]
@@ -160,6 +164,18 @@ INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}',
         }
 
         [Fact]
+        public void CurrentRecordIsTheSelectedRowOfAGridSortedByItsHeader()
+        {
+            ResDataControl control = Control(Parts(5));
+            DataGridView grid = Ui.Part<DataGridView>(control, "grdData");
+            grid.Sort(grid.Columns["Len"], System.ComponentModel.ListSortDirection.Descending);
+            grid.CurrentCell = grid.Rows[1].Cells[0];
+            Assert.Equal("C4", control.CurrentDataRow["Code"]);
+            Assert.Equal(4, control.CurrentDataRowIndex);
+            Assert.Equal("C4", Ui.Part<ListView>(control, "lstData").Items[0].SubItems[1].Text);
+        }
+
+        [Fact]
         public void SearchMatchesKeysInAllTextColumnsOrInOneAndWithinResults()
         {
             ResDataControl control = Control(Parts(5));
@@ -173,6 +189,9 @@ INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}',
             Assert.Equal(new[] { "C2", "C4" }, Shown(control));
             Search(control, "C tube", 2);
             Assert.Equal(new[] { "C4" }, Shown(control));
+            // A numeric column is searched as text.
+            Search(control, "4", 3);
+            Assert.Equal(new[] { "C2" }, Shown(control));
 
             Search(control, "tube");
             Ui.Part<CheckBox>(control, "chkQuery").Checked = true;
@@ -258,6 +277,59 @@ INSERT INTO Filter VALUES (6, 'select Code from Parts where Code=''A2''', '{0}',
             shot = Render(control);
             Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(90, y).ToArgb());
             Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(310, y).ToArgb());
+
+            // Fit in a view taller than the picture: it fills the width, centred at y 100 to 300.
+            control.Size = new Size(200, 400 + toolbar);
+            Ui.ItemClicked(Ui.Part<ToolStrip>(control, "toolImage"), Ui.Part<ToolStripButton>(control, "btnZoomFit"));
+            shot = Render(control);
+            Assert.NotEqual(Color.Red.ToArgb(), shot.GetPixel(50, toolbar + 90).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(50, toolbar + 110).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(50, toolbar + 290).ToArgb());
+        }
+
+        [Fact]
+        public void WindowZoomShowsTheBoxAtTheViewsAspectWhicheverWayItIsDragged()
+        {
+            ImageControl control = Ui.Show(new ImageControl());
+            control.Dock = DockStyle.None;
+            ToolStrip tools = Ui.Part<ToolStrip>(control, "toolImage");
+            int toolbar = tools.Height;
+            control.Size = new Size(400, 200 + toolbar);
+            Bitmap picture = new Bitmap(100, 100);
+            using (Graphics g = Graphics.FromImage(picture))
+            {
+                g.FillRectangle(Brushes.Red, 0, 0, 50, 50);
+                g.FillRectangle(Brushes.Blue, 50, 0, 50, 50);
+                g.FillRectangle(Brushes.Green, 0, 50, 50, 50);
+                g.FillRectangle(Brushes.Yellow, 50, 50, 50, 50);
+            }
+            control.Image = picture;
+            Action<int, int, int, int> zoom = (x0, y0, x1, y1) =>
+            {
+                Render(control);
+                Ui.ItemClicked(tools, Ui.Part<ToolStripButton>(control, "btnZoomW"));
+                Ui.Mouse(control, "OnMouseDown", x0, toolbar + y0);
+                Ui.Mouse(control, "OnMouseMove", x1, toolbar + y1);
+                Ui.Mouse(control, "OnMouseUp", x1, toolbar + y1);
+            };
+            // Fit shows the source (-50, 0, 200, 100); a click without a drag keeps it.
+            zoom(200, 100, 200, 100);
+            Bitmap shot = Render(control);
+            Assert.NotEqual(Color.Red.ToArgb(), shot.GetPixel(90, toolbar + 10).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(110, toolbar + 10).ToArgb());
+
+            // A 200x50 box at (100, 50) is the source (0, 25, 100, 25), heightened to the view's
+            // aspect: (0, 25, 100, 50), the same whichever corner the drag starts from.
+            foreach (bool backwards in new[] { false, true })
+            {
+                Ui.ItemClicked(tools, Ui.Part<ToolStripButton>(control, "btnZoomFit"));
+                if (backwards) zoom(300, 100, 100, 50); else zoom(100, 50, 300, 100);
+                shot = Render(control);
+                Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(10, toolbar + 10).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(390, toolbar + 10).ToArgb());
+                Assert.Equal(Color.Green.ToArgb(), shot.GetPixel(10, toolbar + 190).ToArgb());
+                Assert.Equal(Color.Yellow.ToArgb(), shot.GetPixel(390, toolbar + 190).ToArgb());
+            }
         }
     }
 }

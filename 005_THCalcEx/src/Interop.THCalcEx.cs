@@ -284,6 +284,19 @@ namespace THCalcEx
 
         public void Dispose()
         {
+            lock (this)
+            {
+                // Unadvises every sink still in the list and releases the connection point, as the
+                // last remove does.
+                if ((this.m_ConnectionPoint != null))
+                {
+                    foreach (THCalcEx.__TH_CalcEx_SinkHelper _SinkHelper in this.m_aEventSinkHelpers)
+                        this.m_ConnectionPoint.Unadvise(_SinkHelper.m_dwCookie);
+                    global::System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
             global::System.GC.SuppressFinalize(this);
         }
     }

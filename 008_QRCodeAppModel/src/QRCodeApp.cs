@@ -116,7 +116,10 @@ namespace QRCodeAppModel
 		{
 			//Data 判定
 			if(this.m_Data.Trim() == String.Empty)
+			{
 				this.m_Error = "Data must not be empty.";
+				return null;
+			}
 
 
 			// Mode and error level are matched case-sensitively; any other string leaves the
@@ -156,7 +159,11 @@ namespace QRCodeAppModel
 		{
 			//Data 判定
 			if(this.m_Data.Trim() == String.Empty)
+			{
 				this.m_Error = "Data must not be empty.";
+				matrix = null;
+				return null;
+			}
 
 			QRCodeEncoder qrCodeEncoder = new QRCodeEncoder();
 			// Only this overload passes the work directory to the encoder; the single-result

@@ -137,8 +137,8 @@ namespace ZalvaVio
                     // The picture starts below the toolbar, so its height is removed before
                     // scaling.
                     pt.Y += (int)((this.startLocation.Y - toolImage.Height) * xRatio);
-                    double width = lastRect.Width * xRatio;
-                    double height = lastRect.Height * xRatio;
+                    double width = Normalize(lastRect).Width * xRatio;
+                    double height = Normalize(lastRect).Height * xRatio;
                     // Widens or heightens the box so it keeps the current source aspect. Example:
                     // source 800x400 (2) with a 100x100 box gives 200x100.
                     double[] ratio = { sz.Width * 1.0 / sz.Height, width / height };
@@ -148,11 +148,15 @@ namespace ZalvaVio
                     }
                     else
                     {
-                        height = width / ratio[1];
+                        height = width / ratio[0];
                     }
 
-                    m_ImageRect.Location = pt;
-                    m_ImageRect.Size = new Size((int)width, (int)height);
+                    // A click without a drag gives no box and leaves the view as it was.
+                    if ((int)width > 0 && (int)height > 0)
+                    {
+                        m_ImageRect.Location = pt;
+                        m_ImageRect.Size = new Size((int)width, (int)height);
+                    }
                     this.startPoint.X = -1;
                     this.lastRect = Rectangle.Empty;
                     this.Invalidate();
@@ -201,8 +205,8 @@ namespace ZalvaVio
                     {//以宽为准缩放
                         // Keeps the image width and grows the height until the source rectangle
                         // has the view's aspect ratio.
-                        int newHeight = (int)(m_ImageSize.Width / ratio[1]);
-                        m_ImageRect = new Rectangle(0, (newHeight - m_ImageSize.Height) / 2, m_ImageSize.Width, newHeight);
+                        int newHeight = (int)(m_ImageSize.Width / ratio[0]);
+                        m_ImageRect = new Rectangle(0, -(newHeight - m_ImageSize.Height) / 2, m_ImageSize.Width, newHeight);
                     }
                 }
                 // Maps the source rectangle, in image pixels, onto the area below the toolbar, so
@@ -331,6 +335,7 @@ namespace ZalvaVio
                 fullView.m_Image = m_Image;
                 // Modal; this handler waits until the full-screen window closes.
                 fullView.ShowDialog();
+                fullView.Dispose();
             }
             else if (btnName == btnZoomPan.Name)
             {//拖动

@@ -203,9 +203,9 @@ namespace ZalvaVio
                int iIndex = -1;
                if (this.CurrentRow != null)
                {
-                   // This is the row index within the current page, not within the whole result
-                   // set.
-                   iIndex = this.CurrentRow.Index;
+                   // This is the row index within the current page table, not within the whole
+                   // result set, also when the grid is sorted by a column header.
+                   iIndex = ((DataTable)grdData.DataSource).Rows.IndexOf(this.CurrentDataRow);
                }
                return iIndex;
            }
@@ -221,9 +221,9 @@ namespace ZalvaVio
                 DataRow oRow = null;
                 if (this.CurrentRow != null)
                 {
-                    // The index is relative to the displayed page table, not to m_tblRes. Example:
-                    // with page size 50, row 3 on the second page is row 53 of m_tblRes.
-                    oRow = ((DataTable)grdData.DataSource).Rows[this.CurrentRow.Index];
+                    // The row of the displayed page table that the grid row shows, also when the
+                    // grid is sorted by a column header.
+                    oRow = ((DataRowView)this.CurrentRow.DataBoundItem).Row;
                 }              
                 return oRow;
             }
@@ -356,7 +356,9 @@ namespace ZalvaVio
             frmComResSelectField dlgS = new frmComResSelectField();
             dlgS.m_ayAllFields = ayAll;
             dlgS.m_aySelFields = ayCur;
-            if (dlgS.ShowDialog() != DialogResult.OK)
+            DialogResult result = dlgS.ShowDialog();
+            dlgS.Dispose();
+            if (result != DialogResult.OK)
             {
                 return;
             }
@@ -819,7 +821,8 @@ namespace ZalvaVio
                 DataRow[] rows;
                 if (iSel >= 1) //指定字段中查询
                 {
-                    string sColumn = cmbQueryFrom.Text;
+                    // Converted to text so that a numeric or date column can be searched with like.
+                    string sColumn = "Convert(" + cmbQueryFrom.Text + ", 'System.String')";
                     for (int i = 0; i < ayKeys.Count; ++i)
                     {
                         string sKey = EscapeLikeValue(ayKeys[i].Trim());
@@ -983,6 +986,7 @@ namespace ZalvaVio
                 //
                 GotoPage(0, 0, 0);
             }
+            dlgS.Dispose();
         }
 
         private void btnDataFilter_Click(object sender, EventArgs e)

@@ -228,6 +228,9 @@ namespace ZalvaVio
             string sSQLOpen = string.Format("Select * from Filter where ID={0}", nFilterId);
             OdbcDataAdapter tableDataAdapter = new OdbcDataAdapter(sSQLOpen, m_Connect);
             System.Data.DataTable tableDataTable = new System.Data.DataTable();
+            m_sPicField = "";
+            m_sDataConnect = "";
+            m_iTheType = -1;
             try
             {
                 tableDataAdapter.Fill(tableDataTable);
@@ -304,6 +307,8 @@ namespace ZalvaVio
             catch(Exception exe)
             {
                 sError = exe.Message;
+                // No resource query was built, so nothing is fetched and the method returns null.
+                sSQLOpen = "";
             }
             if (sSQLOpen.Length > 0)
             {
