@@ -43,6 +43,11 @@ namespace Tests
             // A plain piece weighs its theory weight; the total uses the rounded unit weight.
             Assert.Equal(new object[] { 5100, "#MSG#=", 1, "材料代码=P-12", "名称=螺栓", "规格=M12", "单件=0.05", "总计=0.15", 0 },
                 Row("LSP_MXB_TargetCell", "ActiveColumn=0", "材料代码=P-12", "数量=3", "单件=", "总计="));
+            // An empty Board or Tube setting names no prefix.
+            BribeTec.Settings("Support/WELRETRAOraQualityConfig.ini", "Board=B", "Board=");
+            Assert.Equal("单件=19.20", Row("LSP_MXB_TargetCell", "ActiveColumn=0", "材料代码=T-20", "长度=6000", "单件=")[6]);
+            BribeTec.Settings("Support/WELRETRAOraQualityConfig.ini", "Tube=T", "Tube=");
+            Assert.Equal("单件=0.05", Row("LSP_MXB_TargetCell", "ActiveColumn=0", "材料代码=P-12", "长度=6000", "单件=")[6]);
         }
 
         [Fact]
@@ -129,8 +134,9 @@ namespace Tests
             Defaults();
             Assert.Equal(new object[] { 5100, "#MSG#=", 1, "材料代码=B-10", "名称=钢板", "规格=10mm", 0 },
                 Row("LSP_MXB_UpdateCell", "ActiveColumn=0", "材料代码=B-10", "名称=钢板", "长度=1000", "宽度=500", "单件="));
-            // Without a name to look up, the quick fill fails and so does the whole update.
-            Assert.Equal(-5001, Row("LSP_MXB_UpdateCell", "ActiveColumn=0", "材料代码=B-10", "名称=", "单件=")[0]);
+            // Without a name to look up, the quick fill fails and the weights stand.
+            Assert.Equal(new object[] { 5100, "#MSG#=", 1, "材料代码=B-10", "名称=钢板", "规格=10mm", "单件=39.25", 0 },
+                Row("LSP_MXB_UpdateCell", "ActiveColumn=0", "材料代码=B-10", "名称=", "长度=1000", "宽度=500", "单件="));
         }
 
         [Fact]
@@ -150,6 +156,9 @@ namespace Tests
             Assert.Equal(new object[] { 5100, "图号检查=" }, Row("LSP_MXB_CheckCell", "ActiveColumn=1", "材料代码=B-10", "图号=HG1-001"));
             // The active cell (图号) is not a key title, so the first cell that is gives the code.
             Assert.Equal(new object[] { 5100, "图号检查=图号HG1-002不属于HG2" }, Row("LSP_MXB_CheckCell", "ActiveColumn=1", "材料代码=T-20", "图号=HG1-002"));
+            // An active column past the cells names none, not the last call's code cell.
+            Row("LSP_MXB_CheckCell", "ActiveColumn=0", "材料代码=B-10", "图号=HG1-001");
+            Assert.Equal(new object[] { 5100, "图号检查=图号HG1-002不属于HG2" }, Row("LSP_MXB_CheckCell", "ActiveColumn=9", "材料代码=T-20", "图号=HG1-002"));
         }
 
         [Fact]
@@ -197,6 +206,8 @@ namespace Tests
             Assert.Contains("insert into hg.nosuch", File.ReadAllText(log));
 
             Assert.Equal(new object[] { -5001 }, BribeTec.Call("LSP_HG_ReportToOracle", "r5$$insert into hg.bill values ('D', 4)"));
+            // A server that does not answer: an error status, not an exception.
+            Assert.Equal(new object[] { -5001 }, BribeTec.Call("LSP_HG_ReportToOracle", cnn.Replace("55432", "1"), "#type=ODAC", "r6$$insert into hg.bill values ('E', 5)"));
         }
 
         [Fact]
@@ -211,6 +222,7 @@ namespace Tests
             Assert.Equal(-5001, bad[0]);
             Assert.Contains("NOSUCH", (string)bad[1]);
             Assert.Equal(-5001, BribeTec.Call("LSP_GetTableField", mdb, "select * from NOSUCH")[0]);
+            Assert.Equal(new object[] { -5001 }, BribeTec.Call("LSP_HG_ReportToOracle", "#cnn=Driver={No such driver}", "#type=ODBC", "r1$$insert into BILL values ('D', 4)"));
         }
 
         [Fact]
@@ -228,6 +240,20 @@ namespace Tests
             Assert.Equal(new[] { "w", "v", "z", "y", "x" }, ZalvaVioTests.Column(table, "名称"));
             Assert.Equal(new[] { "1", "2", "3", "4", "5" }, ZalvaVioTests.Column(table, "THID"));
             Assert.Equal(new[] { "1", "2", "3", "4", "5" }, ZalvaVioTests.Column(table, "序号"));
+
+            // Typed columns as in Access: a null number stays null. An insert that fails leaves the
+            // table as it was.
+            foreach (string computed in new[] { "", ", 倍数 INTEGER AS (原始序号 * 2)" })
+            {
+                File.Delete(temp);
+                ZalvaVioTests.Sqlite(temp, "CREATE TABLE TargetTable (THID INTEGER, 序号 INTEGER, 件号 TEXT, 原始序号 INTEGER, 所属代码 TEXT, 名称 TEXT" + computed + ") STRICT;" +
+                    "INSERT INTO TargetTable (THID, 序号, 件号, 原始序号, 所属代码, 名称) VALUES (1, 1, '2', NULL, 'A', 'x'), (2, 2, '1', 2, 'A', 'y');");
+                Assert.Equal(new object[] { computed.Length == 0 ? 5100 : -5001 }, BribeTec.Call("Lsp_SortTargetTable"));
+                table = new System.Data.DataTable();
+                new System.Data.Odbc.OdbcDataAdapter("select 名称, 原始序号 is null as 无序号 from TargetTable", ZalvaVioTests.Access(temp)).Fill(table);
+                Assert.Equal(computed.Length == 0 ? new[] { "y", "x" } : new[] { "x", "y" }, ZalvaVioTests.Column(table, "名称"));
+                Assert.Equal(computed.Length == 0 ? new[] { "0", "1" } : new[] { "1", "0" }, ZalvaVioTests.Column(table, "无序号"));
+            }
         }
 
         [Fact]

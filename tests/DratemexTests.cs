@@ -52,11 +52,18 @@ namespace Tests
         [Fact]
         public void MissingResultFileGivesMinusTwo()
         {
-            // A tool that writes nothing.
+            // A tool that writes nothing, after an earlier run left its result file.
             string project, tool = Cad.ToolFolder(out project);
-            File.WriteAllText(Path.Combine(tool, "DRATEMEXResComm.exe"), "#!/bin/sh\nexit 0\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(tool, "DRATEMEXResComm.exe")).WaitForExit();
+            foreach (string exe in new[] { Path.Combine(tool, "DRATEMEXResComm.exe"), Path.Combine(tool, "SupportMgd", "DRATEMEXResComm.exe") })
+            {
+                File.WriteAllText(exe, "#!/bin/sh\nexit 0\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + exe).WaitForExit();
+            }
+            string earlier = Path.Combine(project, "CommRes_Result.dat");
+            File.WriteAllLines(earlier, new[] { "1", "earlier" });
             Assert.Equal(new object[] { "-2" }, Cad.Call(() => Mgd.LSP_CommRes(Cad.Args(tool, project)), out output));
+            File.WriteAllLines(earlier, new[] { "1", "earlier" });
+            Assert.Equal(new object[] { "-2" }, Cad.Call(() => Mgd19.LSP_CommRes(Cad.Args(tool, project)), out output));
         }
 
         [Fact]
@@ -163,6 +170,20 @@ namespace Tests
                 Assert.Equal(new object[] { -1 }, Cad.Call(() => updateCell(Cad.Args(file + ".missing", "DRATEMEX_UpdateCell", "Title")), out output));
                 Assert.Equal(new object[] { 5000 }, Cad.Call(() => updateCell(null), out output));
             }
+        }
+
+        [Fact]
+        public void BoxIsDrawnTurnedByItsRotation()
+        {
+            // A 10 x 4 box from (0,0), turned a quarter turn: its width runs up the y axis.
+            var box = new GeometryEx.CGeoEntity_DataBox { m_Width = 10, m_Height = 4, m_Rotate = Math.PI / 2, m_Align = System.Drawing.ContentAlignment.BottomLeft };
+            var acadTool = typeof(DRATEMEXMgd19.CommandsMain).Assembly.GetType("cadnet.AcadTool");
+            object id = acadTool.GetMethod("CreateEntity", new[] { typeof(GeometryEx.CGeoEntity_DataBox) }).Invoke(null, new object[] { box });
+            var drawing = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            string shape = drawing.TransactionManager.GetObject((Autodesk.AutoCAD.DatabaseServices.ObjectId)id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead).ToString();
+            double[] corners = System.Text.RegularExpressions.Regex.Matches(shape, @"-?[\d.]+(E-?\d+)?").Cast<System.Text.RegularExpressions.Match>()
+                .Select(m => Math.Round(double.Parse(m.Value, System.Globalization.CultureInfo.InvariantCulture), 6)).ToArray();
+            Assert.Equal(new double[] { 0, 0, 0, 0, 10, 0, -4, 10, 0, -4, 0, 0 }, corners);
         }
 
         [Fact]

@@ -153,6 +153,9 @@ namespace DRATEMEXMgd
 
             try
             {
+                // A result file left from an earlier run is removed first, so only this run's
+                // result is read.
+                System.IO.File.Delete(sPath + "\\CommRes_Result.dat");
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo.FileName = sAppPath;   //可执行程序
                 p.StartInfo.Arguments = sArgs;//参数以空格分隔，如果某个参数为空，可以传入””
@@ -161,6 +164,7 @@ namespace DRATEMEXMgd
                 // This blocks the drawing program with no timeout until the helper tool exits, so
                 // the result file is complete before it is read.
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (System.Exception ex)
             {
@@ -299,12 +303,14 @@ namespace DRATEMEXMgd
 
             try
             {
+                System.IO.File.Delete(sPath + "\\Efc_Result.dat");
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo.FileName = sAppPath;   //可执行程序
                 p.StartInfo.Arguments = sArgs;//参数以空格分隔，如果某个参数为空，可以传入””
 
                 p.Start();
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (System.Exception ex)
             {
@@ -444,6 +450,7 @@ namespace DRATEMEXMgd
 
                 p.Start();
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (System.Exception ex)
             {
@@ -535,6 +542,7 @@ namespace DRATEMEXMgd
 
                 p.Start();
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (System.Exception ex)
             {
@@ -618,12 +626,14 @@ namespace DRATEMEXMgd
 
             try
             {
+                System.IO.File.Delete(sPath + "\\Edps_Result.dat");
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo.FileName = sAppPath;   //可执行程序
                 p.StartInfo.Arguments = sArgs;//参数以空格分隔，如果某个参数为空，可以传入””
 
                 p.Start();
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (System.Exception ex)
             {

@@ -183,6 +183,9 @@ namespace DRATEMEXMgd19
 
             try
             {
+                // A result file left from an earlier run is removed first, so only this run's
+                // result is read.
+                File.Delete(sPath + "\\CommRes_Result.dat");
                 System.Diagnostics.Process process = new System.Diagnostics.Process();
                 process.StartInfo.FileName = sAppPath;
                 process.StartInfo.Arguments = sArgument;
@@ -190,6 +193,7 @@ namespace DRATEMEXMgd19
                 // Blocks the CAD program until the helper tool exits, because the result file is
                 // read right after this.
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception err)
             {
@@ -197,8 +201,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
             }
 
-            // The result file is read from the project folder, so an older file left there from an
-            // earlier run would also be read if the tool does not rewrite it.
+            // The result file is read from the project folder, where only this run can have written it.
             sFile = sPath + "\\CommRes_Result.dat";
             ResultBuffer resb = new ResultBuffer();
             if (File.Exists(sFile))
@@ -325,11 +328,13 @@ namespace DRATEMEXMgd19
 
             try
             {
+                File.Delete(sPath + "\\Efc_Result.dat");
                 System.Diagnostics.Process process = new System.Diagnostics.Process();
                 process.StartInfo.FileName = sAppPath;
                 process.StartInfo.Arguments = sArgument;
                 process.Start();
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception err)
             {
@@ -463,6 +468,7 @@ namespace DRATEMEXMgd19
                 process.StartInfo.Arguments = sArgument;
                 process.Start();
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception err)
             {
@@ -545,6 +551,7 @@ namespace DRATEMEXMgd19
                 process.StartInfo.Arguments = sArgument;
                 process.Start();
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception err)
             {
@@ -623,11 +630,13 @@ namespace DRATEMEXMgd19
 
             try
             {
+                File.Delete(sPath + "\\Edps_Result.dat");
                 System.Diagnostics.Process process = new System.Diagnostics.Process();
                 process.StartInfo.FileName = sAppPath;
                 process.StartInfo.Arguments = sArgument;
                 process.Start();
                 process.WaitForExit();
+                process.Dispose();
             }
             catch (Exception err)
             {

@@ -100,7 +100,8 @@ namespace cadnet
             }
             catch (System.Exception ex)
             {
-
+                ent.Dispose();
+                WriteMessage("\n" + ex.Message);
             }
             trans.Dispose();
             return resultId;
@@ -290,8 +291,9 @@ namespace cadnet
                 for (i = 0; i < ayIds.Count; i++)
                 {
                     eId = ayIds[i];
-                    Entity ent = (Entity)tm.GetObject(eId, OpenMode.ForWrite);
-                    ent.Erase();
+                    // An id of another kind of object, or of one already erased, is passed over.
+                    Entity ent = tm.GetObject(eId, OpenMode.ForWrite, true) as Entity;
+                    if (ent != null && !ent.IsErased) ent.Erase();
                 }
                 trans.Commit();
                 return;
@@ -348,6 +350,7 @@ namespace cadnet
                     }
                     trans.Dispose();
                 }
+                db.Dispose();
             }
             return btrId;
         }
@@ -766,8 +769,8 @@ namespace cadnet
             Point3d pt = new Point3d(dat.m_BasePoint.X, dat.m_BasePoint.Y, 0);
             Vector3d x_vt = new Vector3d(1, 0, 0);
             Vector3d y_vt = new Vector3d(0, 1, 0);
-            x_vt.RotateBy(dat.m_Rotate, VECTOR_Z);
-            y_vt.RotateBy(dat.m_Rotate, VECTOR_Z);
+            x_vt = x_vt.RotateBy(dat.m_Rotate, VECTOR_Z);
+            y_vt = y_vt.RotateBy(dat.m_Rotate, VECTOR_Z);
             switch (dat.m_Align)
             {
                 case System.Drawing.ContentAlignment.BottomCenter:
@@ -996,7 +999,7 @@ namespace cadnet
         public static int RTDXF0 = 5020;    //appends the a DXF type block marker
         public static int RTT = 5021;       //indicates that the following ads_data data item should be inserted unchanged in the results buffer
         public static int RTRESBUF = 5023;  //indicates that resval contains a resbuf on which the function should act
-        public static int RTMODELESS = 502; //AutoCAD Controls用RTMODELESS
+        public static int RTMODELESS = 5027; //AutoCAD Controls用RTMODELESS
         public static int RTLONG_PTR = 5030;  // Used in AutoCAD Controls
         /// <summary>
         /// prompt function return values

@@ -32,7 +32,7 @@ namespace cadnet
         public static int RTDXF0 = 5020;
         public static int RTT = 5021;
         public static int RTRESBUF = 5023;
-        public static int RTMODELESS = 502;
+        public static int RTMODELESS = 5027;
         public static int RTLONG_PTR = 5030;
 
         public static int RTNORM = 5100;
@@ -313,6 +313,7 @@ namespace cadnet
                     }
                     trans.Dispose();
                 }
+                tempDb.Dispose();
             }  
 
             //返回新块的Objectid

@@ -151,8 +151,9 @@ namespace BribeTec
                 }                
             }
             // The active cell is set only when the column index falls inside the cell list.
-            // Otherwise the name and value from the previous call stay in place, because these
-            // fields are not reset.
+            // Otherwise there is none: the name and value are empty, not the previous call's.
+            m_sActiveName = "";
+            m_sActiveCell = "";
             if (m_iActiveColumnIndex >= 0 && m_iActiveColumnIndex < m_ayCellValue.Count && m_iActiveColumnIndex < m_ayCellName.Count)
             {
                 m_sActiveName = m_ayCellName[m_iActiveColumnIndex];
@@ -450,9 +451,10 @@ namespace BribeTec
                 iConfig = HGGCCalculate.InitConfig("OracleQuerySetting", "QueryTableHead", i);
                 if (iConfig == 0)
                 {
-                    iRes = HGGCCalculate.Query(ref sMsg);
-                    if (iRes == 0)
+                    // A failed quick fill leaves the status and results of the weights as they are.
+                    if (HGGCCalculate.Query(ref sMsg) == 0)
                     {
+                        iRes = 0;
                         m_ayCellResultName = HGGCCalculate.m_ayCellResultName;
                         m_ayCellResultValue = HGGCCalculate.m_ayCellResultValue;
                         break;
@@ -683,7 +685,7 @@ namespace BribeTec
             // If the active column's name appears in the treat key title, that cell supplies the
             // material code. Otherwise the first cell whose name appears in the title is used.
             // This is substring matching on a comma-joined list.
-            if (sTreadKeyTitle.IndexOf(m_sActiveName) >= 0)
+            if (m_sActiveName.Length > 0 && sTreadKeyTitle.IndexOf(m_sActiveName) >= 0)
             {
                 sCLValue = m_sActiveCell;                
             }
@@ -930,13 +932,13 @@ namespace BribeTec
                 System.Data.Odbc.OdbcConnection ODBCConnector = null;
                 ODBCConnector = new System.Data.Odbc.OdbcConnection();
                 ODBCConnector.ConnectionString = sConn;
-                // The connection is opened outside the try block, so an open failure is not caught
-                // here and no rollback or close happens.
-                ODBCConnector.Open();
-                System.Data.Odbc.OdbcTransaction trans = ODBCConnector.BeginTransaction();
+                System.Data.Odbc.OdbcTransaction trans = null;
                 System.Data.Odbc.OdbcCommand ODBCCmd;
                 try
                 {
+                    // An open failure is caught, logged and closed like a failed statement.
+                    ODBCConnector.Open();
+                    trans = ODBCConnector.BeginTransaction();
 
                     // Every statement runs inside one transaction. If any statement fails,
                     // everything is rolled back, so a bill is written completely or not at all.
@@ -962,7 +964,7 @@ namespace BribeTec
                 }
                 catch (Exception e)
                 {
-                    trans.Rollback();
+                    if (trans != null) trans.Rollback();
                     bRES = false;
 
                     cadnet.AcadTool.WriteMessage(string.Format("\n发生如下错误:{0}\n", e.Message));
@@ -983,11 +985,12 @@ namespace BribeTec
                 Oracle.ManagedDataAccess.Client.OracleConnection ODACConnector = null;
                 ODACConnector = new Oracle.ManagedDataAccess.Client.OracleConnection();
                 ODACConnector.ConnectionString = sConn;
-                ODACConnector.Open();
-                Oracle.ManagedDataAccess.Client.OracleTransaction trans = ODACConnector.BeginTransaction();
+                Oracle.ManagedDataAccess.Client.OracleTransaction trans = null;
                 Oracle.ManagedDataAccess.Client.OracleCommand ODACCmd;
                 try
                 {
+                    ODACConnector.Open();
+                    trans = ODACConnector.BeginTransaction();
                     ODACCmd = new Oracle.ManagedDataAccess.Client.OracleCommand("", ODACConnector);
                     ODACCmd.Transaction = trans;
                     for (i = 0; i < ayInsertString.Count; ++i)
@@ -1006,7 +1009,7 @@ namespace BribeTec
                 }
                 catch (Exception e)
                 {
-                    trans.Rollback();
+                    if (trans != null) trans.Rollback();
                     bRES = false;
                     cadnet.AcadTool.WriteMessage(string.Format("\n发生以下错误:{0}\n", e.Message));
                     cadnet.AcadTool.WriteMessage(string.Format("\n{0}发生错误:\n", sRowKey));
@@ -1173,12 +1176,11 @@ namespace BribeTec
         {
             string sAppPath;
             sAppPath = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location)); ;
-            // Sorts Temp.mdb in the Table folder one level above the assembly. The call always
-            // reports RTNORM.
+            // Sorts Temp.mdb in the Table folder one level above the assembly: RTNORM, or RTERROR
+            // when the table could not be rewritten.
             TargetTable tt = new TargetTable(sAppPath + "\\Table\\Temp.mdb");
             cadnet.AcadTool.WriteMessage("\nTargetTable排序处理");
-            tt.Sort();
-            return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM);
+            return new TypedValue(AcadTool.RTSHORT, tt.Sort() ? AcadTool.RTNORM : AcadTool.RTERROR);
         }
 
         [LispFunction("LSP_UpdateCell")]

@@ -136,7 +136,7 @@ namespace BribeTec
                         {
                             if(myUtil.isInList(aySplit, m_ayGridCellName[m_ActiveCellColumn],true))
                             {
-                                CommandsMain.WriteLog(string.Format("ActiveCell is {0} in [{0}]", m_ayGridCellName[m_ActiveCellColumn], m_strEventTitle));
+                                CommandsMain.WriteLog(string.Format("ActiveCell is {0} in [{1}]", m_ayGridCellName[m_ActiveCellColumn], m_strEventTitle));
                                 isFound = true;
                             }
                         }
@@ -571,8 +571,8 @@ namespace BribeTec
                     int iLen = s.Length;
                     // The category must be strictly longer than the configured prefix, so a code
                     // equal to the prefix does not count. Plate prefixes are tested before tube
-                    // prefixes, and the first match wins.
-                    if(sLB.Length>iLen &&sLB.Substring(0,iLen)==s)
+                    // prefixes, and the first match wins. An empty setting names no prefix.
+                    if(iLen>0 && sLB.Length>iLen &&sLB.Substring(0,iLen)==s)
                     {
                         isFound = true;
                         // Plate weight is length × width (mm) × theory weight per square metre.
@@ -589,7 +589,7 @@ namespace BribeTec
                     {
                         string s = m_arrayTube[i];
                         int iLen = s.Length;
-                        if (sLB.Length > iLen && sLB.Substring(0, iLen) == s)
+                        if (iLen > 0 && sLB.Length > iLen && sLB.Substring(0, iLen) == s)
                         {
                             isFound = true;
                             // Tube weight is length (mm) × theory weight per metre. Example: 6000
@@ -772,7 +772,9 @@ namespace BribeTec
                     dlg.m_ayTitle.Add(m_arrayBomTreatFields[i]);
                     dlg.m_ayColumn.Add(m_arrayDatabaseAllFields[i]);
                 }
-                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                System.Windows.Forms.DialogResult dr1 = dlg.ShowDialog();
+                dlg.Dispose();
+                if (dr1 == System.Windows.Forms.DialogResult.OK)
                 {
                     iChoiceRecord = dlg.m_SelectedRow;
                 }

@@ -410,7 +410,7 @@ namespace BribeTec
                     // Rounds to 3 decimals, for example 7.85049 becomes "7.85". The tiny offset
                     // added after keeps later 2-decimal formatting from rounding a value sitting
                     // on a half downward.
-                    string sRound = string.Format("{0:#.###}",m_iTheoryWeight);
+                    string sRound = string.Format("{0:0.###}",m_iTheoryWeight);
                     m_iTheoryWeight = Convert.ToDouble(sRound) + 0.000000000001;
                 }
                 else

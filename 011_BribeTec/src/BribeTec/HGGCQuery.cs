@@ -215,6 +215,7 @@ namespace BribeTec
                             Result = 0;
                             bExitIt = true;
                         }
+                        dlg.Dispose();
 
                     }
                 }

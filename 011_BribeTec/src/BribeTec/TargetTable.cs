@@ -8,7 +8,8 @@ namespace BribeTec
 {
     /// <summary>
     /// Rewrites TargetTable in the given Access file, ordered by part number, with the sequence
-    /// columns renumbered from 1.
+    /// columns renumbered from 1. Sort returns false, with the table left as it was, when the
+    /// rewrite fails.
     /// </summary>
     public class TargetTable
     {
@@ -17,13 +18,14 @@ namespace BribeTec
         {
             m_DBFile = sDBFile;
         }
-        public void Sort()
+        public bool Sort()
         {
             OdbcConnection m_mdbCad = new OdbcConnection("Driver={Microsoft Access Driver (*.mdb, *.accdb)};Dbq=" + m_DBFile + ";Uid=Admin;");
             OdbcDataAdapter rs;
             DataTable Table = new DataTable();
             rs = new OdbcDataAdapter("Select * from TargetTable", m_mdbCad);
             OdbcCommand m_commandAcc = new OdbcCommand("", m_mdbCad);
+            OdbcTransaction trans = null;
             DataTable dtNew;
 
             int iCols, iRows;
@@ -132,8 +134,10 @@ namespace BribeTec
                     }
                 }
 
-                // All rows are deleted before reinsertion and there is no transaction, so a failed
-                // insert leaves the table partly rewritten.
+                // All rows are deleted before reinsertion in one transaction, so a failed insert
+                // leaves the table as it was.
+                trans = m_mdbCad.BeginTransaction();
+                m_commandAcc.Transaction = trans;
                 m_commandAcc.CommandText = "Delete from TargetTable";
                 m_commandAcc.ExecuteNonQuery();
 
@@ -187,7 +191,8 @@ namespace BribeTec
                                     }
                                     else
                                     {
-                                        sValue = "''";
+                                        // A null stays null, which a numeric or date column takes.
+                                        sValue = Convert.IsDBNull(dr[sNewCode]) ? "NULL" : "''";
                                     }
                                 }
                                 else
@@ -211,16 +216,20 @@ namespace BribeTec
                         m_commandAcc.ExecuteNonQuery();
                     }
                 }
+                trans.Commit();
             }
             catch (Exception err)
             {
+                if (trans != null) trans.Rollback();
                 AcadTool.WriteMessage( "\n"+ err.Message);
+                return false;
             }
             finally
             {
                 m_mdbCad.Close();
                 m_mdbCad.Dispose();
             }
+            return true;
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace DRATEMEXSpace
             string sExpressAll = "";
 
             //read value from accessary js files
-            string[] fileList = Directory.GetFiles(Path.GetDirectoryName(m_SetFile), "*.js", SearchOption.TopDirectoryOnly);
+            string[] fileList = Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(m_SetFile)), "*.js", SearchOption.TopDirectoryOnly);
             if (fileList != null)
             {
                 for(i= 0;i< fileList.Length; i++)
@@ -364,6 +364,7 @@ namespace DRATEMEXSpace
                     }
                 }
             }
+            debugDialog.Dispose();
 
             // Returns 0 on success, loadXml's code, 1 for a wrong root, 2 for a missing class
             // node, or 100 for a script failure.
