@@ -350,13 +350,13 @@ namespace BribeTec
 
         /// <summary>
         /// True when the current material code starts with any configured Board prefix. An empty
-        /// prefix in the list matches every code.
+        /// setting names no prefix.
         /// </summary>
         private bool CLIsBoard()
         {
             for (int iCirs = 0; iCirs < m_arrayBoard.Length; iCirs++)
             {
-                if (m_strCLCode.Length >= m_arrayBoard[iCirs].Length
+                if (m_arrayBoard[iCirs].Length > 0 && m_strCLCode.Length >= m_arrayBoard[iCirs].Length
                     && m_strCLCode.Substring(0, m_arrayBoard[iCirs].Length) == m_arrayBoard[iCirs]) return true;
             }
             return false;
@@ -366,7 +366,7 @@ namespace BribeTec
         {
             for (int iCirs = 0; iCirs < m_arrayTube.Length; iCirs++)
             {
-                if (m_strCLCode.Length >= m_arrayTube[iCirs].Length
+                if (m_arrayTube[iCirs].Length > 0 && m_strCLCode.Length >= m_arrayTube[iCirs].Length
                     && m_strCLCode.Substring(0, m_arrayTube[iCirs].Length) == m_arrayTube[iCirs]) return true;
             }
             return false;
