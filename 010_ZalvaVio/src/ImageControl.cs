@@ -137,8 +137,9 @@ namespace ZalvaVio
                     // The picture starts below the toolbar, so its height is removed before
                     // scaling.
                     pt.Y += (int)((this.startLocation.Y - toolImage.Height) * xRatio);
-                    double width = Normalize(lastRect).Width * xRatio;
-                    double height = Normalize(lastRect).Height * xRatio;
+                    Rectangle box = Normalize(lastRect);
+                    double width = box.Width * xRatio;
+                    double height = box.Height * xRatio;
                     // Widens or heightens the box so it keeps the current source aspect. Example:
                     // source 800x400 (2) with a 100x100 box gives 200x100.
                     double[] ratio = { sz.Width * 1.0 / sz.Height, width / height };
