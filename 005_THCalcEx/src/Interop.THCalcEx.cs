@@ -269,7 +269,7 @@ namespace THCalcEx
             // The interface ID is built from the byte array above. FindConnectionPoint returns the
             // matching connection point of the component.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out aConnectionPoint);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(aConnectionPoint));
+            this.m_ConnectionPoint = aConnectionPoint;
             this.m_aEventSinkHelpers = new global::System.Collections.ArrayList();
         }
 

@@ -127,9 +127,7 @@ namespace ZalvaVio
                     ControlPaint.DrawReversibleFrame(lastRect, BackColor, FrameStyle.Dashed);
 
                     // Takes the box's top-left corner whichever way the mouse was dragged.
-                    double x = Math.Min(e.Location.X, startLocation.X);
-                    double y = Math.Min(e.Location.Y, startLocation.Y);
-                    this.startLocation = new Point((int)x, (int)y); 
+                    this.startLocation = new Point(Math.Min(e.Location.X, startLocation.X), Math.Min(e.Location.Y, startLocation.Y));
                     Point pt = m_ImageRect.Location;
                     Size sz = m_ImageRect.Size;
                     double xRatio = sz.Width * 1.0 / this.Width;

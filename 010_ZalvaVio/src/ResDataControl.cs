@@ -487,7 +487,7 @@ namespace ZalvaVio
                 // Rounds up so a partial last page is counted. Example: 120 rows with page size 50
                 // give 3 pages, the last holding 20 rows. A table with 50 rows or fewer, including
                 // none, gets 1 page.
-                m_PageCount = (int)Math.Ceiling((double)iLast * 1.0d / (double)m_PageSize);
+                m_PageCount = (int)Math.Ceiling((double)iLast / m_PageSize);
             }
             // Setting SelectedIndex below would otherwise run cmbPage_SelectedIndexChanged, which
             // calls DispDataGrid again.
@@ -785,7 +785,7 @@ namespace ZalvaVio
         private void btnQuery_Click(object sender, EventArgs e)
         {
             string sQuery = "";
-            int iSel = (int)cmbQueryFrom.SelectedIndex;
+            int iSel = cmbQueryFrom.SelectedIndex;
             try
             {
                 //

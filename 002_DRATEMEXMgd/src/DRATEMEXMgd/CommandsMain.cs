@@ -97,11 +97,11 @@ namespace DRATEMEXMgd
                     if (typedValue.Value is string)
                     {
                         if (ixh == 0)
-                            sApp = ((string)typedValue.Value).ToString();
+                            sApp = (string)typedValue.Value;
                         else if (ixh == 1)
-                            sPath = ((string)typedValue.Value).ToString();
+                            sPath = (string)typedValue.Value;
                         else if (ixh == 2)
-                            sSetting = ((string)typedValue.Value).ToString();
+                            sSetting = (string)typedValue.Value;
                     }
                     ixh++;
                 }
@@ -253,11 +253,11 @@ namespace DRATEMEXMgd
                     if (typedValue.Value is string)
                     {
                         if (ixh == 0)
-                            sApp = ((string)typedValue.Value).ToString();
+                            sApp = (string)typedValue.Value;
                         else if (ixh == 1)
-                            sPath = ((string)typedValue.Value).ToString();
+                            sPath = (string)typedValue.Value;
                         else if (ixh == 2)
-                            sSetting = ((string)typedValue.Value).ToString();
+                            sSetting = (string)typedValue.Value;
                     }
                     ixh++;
                 }
@@ -394,11 +394,11 @@ namespace DRATEMEXMgd
                     if (typedValue.Value is string)
                     {
                         if (ixh == 0)
-                            sApp = ((string)typedValue.Value).ToString();
+                            sApp = (string)typedValue.Value;
                         else if (ixh == 1)
-                            sPath = ((string)typedValue.Value).ToString();
+                            sPath = (string)typedValue.Value;
                         else if (ixh == 2)
-                            sSetting = ((string)typedValue.Value).ToString();
+                            sSetting = (string)typedValue.Value;
                     }
                     ixh++;
                 }
@@ -485,11 +485,11 @@ namespace DRATEMEXMgd
                     if (typedValue.Value is string)
                     {
                         if (ixh == 0)
-                            sApp = ((string)typedValue.Value).ToString();
+                            sApp = (string)typedValue.Value;
                         else if (ixh == 1)
-                            sPath = ((string)typedValue.Value).ToString();
+                            sPath = (string)typedValue.Value;
                         else if (ixh == 2)
-                            sTableName = ((string)typedValue.Value).ToString();
+                            sTableName = (string)typedValue.Value;
                     }
                     ixh++;
                 }
@@ -578,9 +578,9 @@ namespace DRATEMEXMgd
                     if (typedValue.Value is string)
                     {
                         if (ixh == 0)
-                            sApp = ((string)typedValue.Value).ToString();
+                            sApp = (string)typedValue.Value;
                         else if (ixh == 1)
-                            sPath = ((string)typedValue.Value).ToString();
+                            sPath = (string)typedValue.Value;
                     }
                     ixh++;
                 }
@@ -699,22 +699,22 @@ namespace DRATEMEXMgd
                         if (ixh == 0)
                         {
                             //配置文件
-                            sSetFile = ((string)typedValue.Value).ToString();
+                            sSetFile = (string)typedValue.Value;
                         }
                         else if (ixh == 1)
                         {
                             //配置文件中的父节点名称
-                            sSetRoot = ((string)typedValue.Value).ToString();
+                            sSetRoot = (string)typedValue.Value;
                         }
                         else if (ixh == 2)
                         {
                             //配置文件中需要更新的场景
-                            sClass = ((string)typedValue.Value).ToString();
+                            sClass = (string)typedValue.Value;
                         }
                         else
                         {
                             //动态表中的标签名称与值
-                            sA = ((string)typedValue.Value).ToString();
+                            sA = (string)typedValue.Value;
                             // Tag names and tag values alternate; only string arguments toggle the
                             // pair, and a trailing name with no value is dropped later.
                             if (ixA == 0)

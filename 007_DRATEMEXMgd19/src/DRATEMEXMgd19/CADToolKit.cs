@@ -106,7 +106,7 @@ namespace DRATEMEXMgd19
         [LispFunction("LSP_DRATEMEXMgd_LOADED")]
         public object LSP_DRATEMEXMgd_LOADED(ResultBuffer args)
         {
-            return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNORM);
+            return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM);
         }
 
         /// <summary>
@@ -148,19 +148,19 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("传入参数错误：" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (sMess.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (!Directory.Exists(sPath))
             {
                 AT.currentEditor.WriteMessage("不存在的路径:" + sPath + "\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             // The helper tool is expected at <first argument>\SupportMgd\DRATEMEXResComm.exe. The
@@ -178,7 +178,7 @@ namespace DRATEMEXMgd19
             if (!File.Exists(sAppPath))
             {
                 AT.currentEditor.WriteMessage("未找到应用程序:" + sAppPath);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             try
@@ -198,7 +198,7 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("运行错误:" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             // The result file is read from the project folder, where only this run can have written it.
@@ -215,10 +215,10 @@ namespace DRATEMEXMgd19
                 {
                     if (sLines[0] == "2" || sLines[0] == "1")
                     {
-                        resb.Add(new TypedValue((int)AcadTool.RTSTR, sLines[0]));
+                        resb.Add(new TypedValue(AcadTool.RTSTR, sLines[0]));
                         if (sLines[0] == "1")
                         {
-                            resb.Add(new TypedValue((int)AcadTool.RTSTR, sLines[1]));
+                            resb.Add(new TypedValue(AcadTool.RTSTR, sLines[1]));
                         }
                         else
                         {
@@ -234,24 +234,24 @@ namespace DRATEMEXMgd19
                             }
                             for (i = 0; i < sFiles.Length; i++)
                             {
-                                resb.Add(new TypedValue((int)AcadTool.RTSTR, sFiles[i]));
+                                resb.Add(new TypedValue(AcadTool.RTSTR, sFiles[i]));
                             }
                         }
 
                     }
                     else
                     {
-                        resb.Add(new TypedValue((int)AcadTool.RTSTR, "-1"));
+                        resb.Add(new TypedValue(AcadTool.RTSTR, "-1"));
                     }
                 }
                 else
                 {
-                    resb.Add(new TypedValue((int)AcadTool.RTSTR, "-1"));
+                    resb.Add(new TypedValue(AcadTool.RTSTR, "-1"));
                 }
             }
             else
             {
-                resb.Add(new TypedValue((int)AcadTool.RTSTR, "-2"));
+                resb.Add(new TypedValue(AcadTool.RTSTR, "-2"));
             }
 
             return resb;
@@ -295,19 +295,19 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("传入参数错误：" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (sMess.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (!Directory.Exists(sPath))
             {
                 AT.currentEditor.WriteMessage("不存在的路径:" + sPath + "\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
@@ -323,7 +323,7 @@ namespace DRATEMEXMgd19
             if (!File.Exists(sAppPath))
             {
                 AT.currentEditor.WriteMessage("未找到应用程序:" + sAppPath);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             try
@@ -339,7 +339,7 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("运行错误:" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             sFile = sPath + "\\Efc_Result.dat";
@@ -351,10 +351,10 @@ namespace DRATEMEXMgd19
                 {
                     if (sLines[0] == "2" || sLines[0] == "1")
                     {
-                        resb.Add(new TypedValue((int)AcadTool.RTSTR, sLines[0]));
+                        resb.Add(new TypedValue(AcadTool.RTSTR, sLines[0]));
                         if (sLines[0] == "1")
                         {
-                            resb.Add(new TypedValue((int)AcadTool.RTSTR, sLines[1]));
+                            resb.Add(new TypedValue(AcadTool.RTSTR, sLines[1]));
                         }
                         else
                         {
@@ -370,24 +370,24 @@ namespace DRATEMEXMgd19
                             }
                             for (i = 0; i < sFiles.Length; i++)
                             {
-                                resb.Add(new TypedValue((int)AcadTool.RTSTR, sFiles[i]));
+                                resb.Add(new TypedValue(AcadTool.RTSTR, sFiles[i]));
                             }
                         }
 
                     }
                     else
                     {
-                        resb.Add(new TypedValue((int)AcadTool.RTSTR, "-1"));
+                        resb.Add(new TypedValue(AcadTool.RTSTR, "-1"));
                     }
                 }
                 else
                 {
-                    resb.Add(new TypedValue((int)AcadTool.RTSTR, "-1"));
+                    resb.Add(new TypedValue(AcadTool.RTSTR, "-1"));
                 }
             }
             else
             {
-                resb.Add(new TypedValue((int)AcadTool.RTSTR, "-2"));
+                resb.Add(new TypedValue(AcadTool.RTSTR, "-2"));
             }
 
             return resb;
@@ -430,19 +430,19 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("传入参数错误：" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (sMess.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (!Directory.Exists(sPath))
             {
                 AT.currentEditor.WriteMessage("不存在的路径:" + sPath + "\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
@@ -458,7 +458,7 @@ namespace DRATEMEXMgd19
             if (!File.Exists(sAppPath))
             {
                 AT.currentEditor.WriteMessage("未找到应用程序:" + sAppPath);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             try
@@ -473,10 +473,10 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("运行错误:" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNORM);
+            return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM);
         }
 
         [LispFunction("LSP_DtsImport")]
@@ -512,19 +512,19 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("传入参数错误：" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (sMess.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (!Directory.Exists(sPath))
             {
                 AT.currentEditor.WriteMessage("不存在的路径:" + sPath + "\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
@@ -532,7 +532,7 @@ namespace DRATEMEXMgd19
             if (sTableName.Length == 0)
             {
                 AT.currentEditor.WriteMessage("未指定表列名称\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             sArgument = string.Format("dts_import \"{0}\" \"{1}\"", sPath, sTableName);
@@ -541,7 +541,7 @@ namespace DRATEMEXMgd19
             if (!File.Exists(sAppPath))
             {
                 AT.currentEditor.WriteMessage("未找到应用程序:" + sAppPath);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             try
@@ -556,10 +556,10 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("运行错误:" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNORM);
+            return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM);
         }
 
         /// <summary>
@@ -596,19 +596,19 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("传入参数错误：" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (sMess.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             if (!Directory.Exists(sPath))
             {
                 AT.currentEditor.WriteMessage("不存在的路径:" + sPath + "\n");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
@@ -625,7 +625,7 @@ namespace DRATEMEXMgd19
             if (!File.Exists(sAppPath))
             {
                 AT.currentEditor.WriteMessage("未找到应用程序:" + sAppPath);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             try
@@ -641,7 +641,7 @@ namespace DRATEMEXMgd19
             catch (Exception err)
             {
                 AT.currentEditor.WriteMessage("运行错误:" + err.Message);
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
             string sFile, sValue;
             sFile = sPath + "\\Edps_Result.dat";
@@ -661,8 +661,8 @@ namespace DRATEMEXMgd19
             }
 
             ResultBuffer resb = new ResultBuffer();
-            resb.Add(new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNORM));
-            resb.Add(new TypedValue((int)AcadTool.RTSTR, sValue));
+            resb.Add(new TypedValue(AcadTool.RTSHORT, AcadTool.RTNORM));
+            resb.Add(new TypedValue(AcadTool.RTSTR, sValue));
 
             return resb;
         }
@@ -733,7 +733,7 @@ namespace DRATEMEXMgd19
             if (sSetFilePath == "")
             {
                 CAD.currentEditor.WriteMessage("无传入参数");
-                return new TypedValue((int)AcadTool.RTSHORT, (int)AcadTool.RTNONE);
+                return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
             UpdateCellModel UCModel = new UpdateCellModel();
@@ -772,10 +772,10 @@ namespace DRATEMEXMgd19
 
             // The first element is always the status code. The result strings follow, including
             // partial ones after an expression error.
-            resb.Add(new TypedValue((int)AcadTool.RTSHORT, iRet));
+            resb.Add(new TypedValue(AcadTool.RTSHORT, iRet));
             for (i = 0; i < UCModel.m_ayResult.Count; i++)
             {
-                resb.Add(new TypedValue((int)AcadTool.RTSTR, UCModel.m_ayResult[i]));
+                resb.Add(new TypedValue(AcadTool.RTSTR, UCModel.m_ayResult[i]));
                 CAD.currentEditor.WriteMessage(string.Format("\nout[{0}]:{1}", i, UCModel.m_ayResult[i]));
             }
             if (iRet != 0)

@@ -823,10 +823,10 @@ namespace cadnet
                 Solid sol = new Solid();
                 // A Solid takes its corners in zigzag order, so it gets 0,1,3,2 rather than the
                 // perimeter order. Perimeter order would draw a crossed bow-tie shape.
-                sol.SetPointAt((short)0, pts[0]);
-                sol.SetPointAt((short)1, pts[1]);
-                sol.SetPointAt((short)2, pts[3]);
-                sol.SetPointAt((short)3, pts[2]);
+                sol.SetPointAt(0, pts[0]);
+                sol.SetPointAt(1, pts[1]);
+                sol.SetPointAt(2, pts[3]);
+                sol.SetPointAt(3, pts[2]);
                 sol.Color = Color.FromColor(dat.m_FillColor);
                 ent = appendEntity(sol);
             }
