@@ -190,7 +190,7 @@ namespace AxTHCalcEx
                 // swallowed and the cookie stays null.
                 this.cookie = new AxHost.ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof(THCalcEx.__TH_CalcEx));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -204,7 +204,7 @@ namespace AxTHCalcEx
                 // swallowed as well.
                 this.cookie.Disconnect();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -217,7 +217,7 @@ namespace AxTHCalcEx
                 // swallowed, ocx stays null, and later calls raise InvalidActiveXStateException.
                 this.ocx = ((THCalcEx._TH_CalcEx)(this.GetOcx()));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }

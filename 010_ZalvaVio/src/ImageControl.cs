@@ -181,9 +181,6 @@ namespace ZalvaVio
         {
             if (m_Image != null)
             {
-                int width = this.Width;
-                int height = this.Height;
-                int toolbarHeight = toolImage.Size.Height;
                 double[] ratio = { 1, 1 };
                 Rectangle showRect = new Rectangle(0, toolImage.Height, this.Width, this.Height - toolImage.Height);
                 if (m_ShowStatus == m_iZoomFit)

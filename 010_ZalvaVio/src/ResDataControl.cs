@@ -186,9 +186,8 @@ namespace ZalvaVio
                         }
                     }
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
-                    string sMsg = ex.Message;
                 }
                 return sName;
             }
@@ -639,9 +638,8 @@ namespace ZalvaVio
                         //
                         InitPage();
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        string sMsg = ex.Message;
                     }
                 }
                 else
@@ -909,11 +907,10 @@ namespace ZalvaVio
                     myUtil.InformationMessage("无符合条件的记录", "查询");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // A failed search still falls through to the history code below, so the text is
                 // recorded even when it produced no result.
-                string sMsg = ex.Message;
             }
             //
             //记录查询历史
@@ -1116,7 +1113,6 @@ namespace ZalvaVio
         //
         private void grdData_DataSourceChanged(object sender, EventArgs e)
         {
-            int iCount = grdData.ColumnCount;
             DataTable tblSource = (DataTable)grdData.DataSource;
             if (tblSource == null)
             {

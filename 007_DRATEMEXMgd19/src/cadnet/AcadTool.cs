@@ -127,7 +127,7 @@ namespace cadnet
                 Matrix3d matrix = AcAp.DocumentManager.MdiActiveDocument.Editor.CurrentUserCoordinateSystem;
                 AcAp.DocumentManager.MdiActiveDocument.Database.Insert(matrix, dwgdb, true);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 lAck = -1;
             }
@@ -151,7 +151,7 @@ namespace cadnet
                 dwgdb.ReadDwgFile(sDwgFile, FileShare.Read, true, null);
                 ackBtr = AcAp.DocumentManager.MdiActiveDocument.Database.Insert(sBlockName, dwgdb, true);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 ackBtr = ObjectId.Null;
             }
@@ -185,7 +185,7 @@ namespace cadnet
                 }
 
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
 
             }
@@ -210,7 +210,7 @@ namespace cadnet
                 dResult = Convert.ToDouble(sInput);
                 bAsNumeric = true;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
 
             }
@@ -265,7 +265,7 @@ namespace cadnet
                 trans.Commit();
                 return;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
 
             }
@@ -298,7 +298,7 @@ namespace cadnet
                 trans.Commit();
                 return;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
 
             }
@@ -344,7 +344,7 @@ namespace cadnet
                         BlockTableRecord btr = (BlockTableRecord)AcAp.DocumentManager.MdiActiveDocument.Database.TransactionManager.GetObject(btrId, OpenMode.ForRead);
                         sBlockNameNew = btr.Name;
                     }
-                    catch (System.Exception ex)
+                    catch (System.Exception)
                     {
 
                     }
@@ -424,7 +424,7 @@ namespace cadnet
                     optPoint.UseBasePoint = true;
                     optPoint.UseDashedLine = true;
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
                     optPoint.UseBasePoint = false;
                     optPoint.UseDashedLine = false;
@@ -479,7 +479,7 @@ namespace cadnet
                     optDistance.UseBasePoint = true;
                     optDistance.UseDashedLine = true;
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
                     optDistance.UseBasePoint = false;
                     optDistance.UseDashedLine = false;
@@ -518,7 +518,7 @@ namespace cadnet
                     optAngle.UseBasePoint = true;
                     optAngle.UseDashedLine = true;
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
                     optAngle.UseBasePoint = false;
                     optAngle.UseDashedLine = false;
@@ -705,7 +705,6 @@ namespace cadnet
         //绘线
         public static ObjectId CreateEntity(CGeoEntity_DataLine dat)
         {
-            var ent = ObjectId.Null;
             Line line = new Line();
             line.StartPoint = new Point3d(dat.m_start.X, dat.m_start.Y, 0);
             line.EndPoint = new Point3d(dat.m_end.X, dat.m_end.Y, 0);
@@ -715,8 +714,6 @@ namespace cadnet
         //绘弧
         public static ObjectId CreateEntity(CGeoEntity_DataArc dat)
         {
-            var ent = ObjectId.Null;
-
             Arc arc = new Arc();
             arc.Center = new Point3d(dat.m_center.X, dat.m_center.Y, 0);
             arc.Radius = dat.m_radiu;
@@ -728,8 +725,6 @@ namespace cadnet
         //绘圆
         public static ObjectId CreateEntity(CGeoEntity_DataCircle dat)
         {
-            var ent = ObjectId.Null;
-
             Circle cir = new Circle();
             cir.Center = new Point3d(dat.m_center.X, dat.m_center.Y, 0);
             cir.Radius = dat.m_radiu;
@@ -848,8 +843,6 @@ namespace cadnet
         //绘文本
         public static ObjectId CreateEntity(CGeoEntity_DataText dat, double dTxtHeight = 0)
         {
-            AcadTool acal = new AcadTool();
-            var ent = ObjectId.Null;
             MText text2 = new MText();
             // A height of zero, compared with tolerance, means keeping the default MText height.
             if (UtilModel.myUtil.fequ(dTxtHeight, 0))
@@ -925,7 +918,6 @@ namespace cadnet
         public static ObjectId CreateEntity(CGeoEntity_DataDimension_Aligned dat)
         {
             Database db = AcAp.DocumentManager.MdiActiveDocument.Database;
-            var ent = ObjectId.Null;
             AlignedDimension dim = new AlignedDimension();
             dim.XLine1Point = new Point3d(dat.m_ptStart.X, dat.m_ptStart.Y, 0);
             dim.XLine2Point = new Point3d(dat.m_ptEnd.X, dat.m_ptEnd.Y, 0);
@@ -938,7 +930,6 @@ namespace cadnet
         public static ObjectId CreateEntity(CGeoEntity_DataDimension_Rotated dat)
         {
             Database db = AcAp.DocumentManager.MdiActiveDocument.Database;
-            var ent = ObjectId.Null;
             RotatedDimension dim = new RotatedDimension();
             dim.XLine1Point = new Point3d(dat.m_ptStart.X, dat.m_ptStart.Y, 0);
             dim.XLine2Point = new Point3d(dat.m_ptEnd.X, dat.m_ptEnd.Y, 0);

@@ -76,7 +76,7 @@ namespace cadnet
                     trans.Commit();
 
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
                 }
             }
@@ -103,7 +103,7 @@ namespace cadnet
                 // 0 on success, -1 on any failure.
                 Application.DocumentManager.MdiActiveDocument.Database.Insert(wcsToCurrCCS, dwgDatabase, true);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 nReturn = -1;
             }
@@ -127,7 +127,7 @@ namespace cadnet
                 // is returned, or ObjectId.Null on any failure.
                 resultId = Application.DocumentManager.MdiActiveDocument.Database.Insert(sBlockName, dwgDatabase, true);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 resultId = ObjectId.Null;
             }
@@ -169,7 +169,7 @@ namespace cadnet
                         ayResults.Add(objId);
                     }
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
                 }
             }
@@ -190,7 +190,7 @@ namespace cadnet
 
                 bResult = true;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
             }
 
@@ -221,7 +221,7 @@ namespace cadnet
                     //提交事务
                     trans.Commit();
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
                 }
             }
@@ -258,7 +258,7 @@ namespace cadnet
                     //提交事务
                     trans.Commit();
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
                 }
             }
@@ -307,7 +307,7 @@ namespace cadnet
                         BlockTableRecord btr = (BlockTableRecord)Application.DocumentManager.MdiActiveDocument.Database.TransactionManager.GetObject(newBlockObjId, OpenMode.ForRead);
                         sBlockNameNew = btr.Name;
                     }
-                    catch (System.Exception ex)
+                    catch (System.Exception)
                     {
 
                     }

@@ -1175,7 +1175,7 @@ namespace BribeTec
         public object Lsp_SortTargetTable(ResultBuffer args)
         {
             string sAppPath;
-            sAppPath = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location)); ;
+            sAppPath = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location));
             // Sorts Temp.mdb in the Table folder one level above the assembly: RTNORM, or RTERROR
             // when the table could not be rewritten.
             TargetTable tt = new TargetTable(sAppPath + "\\Table\\Temp.mdb");
@@ -1514,7 +1514,6 @@ namespace BribeTec
                     bFlag = false;
                     for (i = 0; i < ayQuerySql.Length; ++i)
                     {
-                        sQuerySql = ayQuerySql[i]+";";
                         OleDbConnection OleConnection = new OleDbConnection(sConn);
                         try
                         {

@@ -533,7 +533,7 @@ namespace BribeTec
             // or null theory weight leaves dWeigt at 0 and fills no weight cells.
             if(iRet==0 && dTheory>0)
             {
-                double dReadBoardL = 0, dReadBoardW = 0, dReadTubeL = 0;
+                double dReadBoardL = 0, dReadBoardW = 0;
                 int iWeigh = -1, iTotalWeigh = -1, iWeighNumber = -1;
                 double fRead;
                 for (int i = 0; i < m_ayGridCellName.Count && i < m_ayGridCellValue.Count;i++ )

@@ -520,7 +520,7 @@ namespace BribeTec
                 }
             }
             //计算总重和单重的值
-             int iLen=0,iWid=0, iCount = 0, iSumIndex= -1,iPerIndex = -1;
+             int iCount = 0, iSumIndex= -1,iPerIndex = -1;
             double dLen = 0, dWid = 0;
             double dSumWeight, dPerWeight;
 

@@ -37,7 +37,7 @@ namespace BribeTec
                 iCols = Table.Columns.Count;
                 iRows = Table.Rows.Count;
 
-                DataRow drIndex, dr, dr2, dr3;
+                DataRow drIndex, dr, dr2;
                 DataColumn dc;
                 string sID, st,sNewCode, sValue;
                 int i, j ;
