@@ -149,9 +149,7 @@ namespace QRCodeAppModel
 				qrCodeEncoder.QRCodeErrorCorrect = QRCodeEncoder.ERROR_CORRECTION.H;
 
 			//Create
-			Image img = qrCodeEncoder.Encode(this.m_Data);
-
-			return img;
+			return qrCodeEncoder.Encode(this.m_Data);
 
 		}
 		//Create_Encode_Image with 最終マトリックス
@@ -193,9 +191,7 @@ namespace QRCodeAppModel
 				qrCodeEncoder.QRCodeErrorCorrect = QRCodeEncoder.ERROR_CORRECTION.H;
 
 			//Create
-			Image img = qrCodeEncoder.Encode(this.m_Data,out matrix);
-
-			return img;
+			return qrCodeEncoder.Encode(this.m_Data,out matrix);
 
 		}
 	}

@@ -890,8 +890,7 @@ namespace ZalvaVio
                 {
                     for (int i = 0; i < rows.Length; ++i)
                     {
-                        DataRow row = rows[i];
-                        tblRes.ImportRow(row);
+                        tblRes.ImportRow(rows[i]);
                     }
                     //启用查询集
                     m_tblRes = tblRes;
@@ -1041,7 +1040,6 @@ namespace ZalvaVio
         private void DispDataGrid(Boolean bEventRowIndexChanged = true)
         {
             int i, j;
-            DataRow oRow;
             grdData.Visible = true;
             this.lstData.Visible = false;
             btnDataActiveRec.Image = global::ZalvaVio.Properties.Resources.DataActiveRec;
@@ -1057,8 +1055,7 @@ namespace ZalvaVio
             // copies rows 50 to 99. The last page may hold fewer rows.
             for (i = m_PageIndex * m_PageSize; i < m_tblRes.Rows.Count; ++i)
             {
-                oRow = m_tblRes.Rows[i];
-                m_tblDisp.ImportRow(oRow);
+                m_tblDisp.ImportRow(m_tblRes.Rows[i]);
                 j++;
                 if (j >= m_PageSize)
                 {

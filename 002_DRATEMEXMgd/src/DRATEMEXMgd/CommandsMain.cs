@@ -754,11 +754,8 @@ namespace DRATEMEXMgd
             // Pairs are taken up to the shorter list, so an unpaired name is ignored.
             while (ixh < ayA.Count && ixh < ayB.Count)
             {
-                sA = ayA[ixh];
-                sClass = ayB[ixh];
-
-                m.m_ayTagName.Add(sA);
-                m.m_ayTagValue.Add(sClass);
+                m.m_ayTagName.Add(ayA[ixh]);
+                m.m_ayTagValue.Add(ayB[ixh]);
 
                 ixh++;
             }

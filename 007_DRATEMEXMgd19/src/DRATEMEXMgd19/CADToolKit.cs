@@ -677,7 +677,7 @@ namespace DRATEMEXMgd19
             int i = 0, iRet;
             int iArgs;
             string sSetFilePath = "", sSetRoot = "", sUpdateClassRoot = "";
-            string sValue, sName;
+            string sValue;
             List<string> ayTagName = new List<string>();
             List<string> ayTagValue = new List<string>();
             AcadTool CAD = new AcadTool();
@@ -745,10 +745,8 @@ namespace DRATEMEXMgd19
             i = 0;
             while (i < ayTagName.Count && i < ayTagValue.Count)
             {
-                sName = ayTagName[i];
-                sValue = ayTagValue[i];
-                UCModel.m_ayTagName.Add(sName);
-                UCModel.m_ayTagValue.Add(sValue);
+                UCModel.m_ayTagName.Add(ayTagName[i]);
+                UCModel.m_ayTagValue.Add(ayTagValue[i]);
                 i++;
             }
 

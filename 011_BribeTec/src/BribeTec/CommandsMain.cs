@@ -188,11 +188,8 @@ namespace BribeTec
 
                 for (i = 0; i < m_ayCellName.Count && i < m_ayCellValue.Count; ++i)
                 {
-                    sName = m_ayCellName[i];
-                    sResut = m_ayCellValue[i];
-                    
-                    UC.m_ayTagName.Add(sName);
-                    UC.m_ayTagValue.Add(sResut);
+                    UC.m_ayTagName.Add(m_ayCellName[i]);
+                    UC.m_ayTagValue.Add(m_ayCellValue[i]);
                 }
 
                 AcadTool at = new AcadTool();
@@ -952,8 +949,7 @@ namespace BribeTec
                         // rolls back the whole batch.
                         int ik = sCell.IndexOf("$$");
                         sRowKey = sCell.Substring(0, ik);
-                        string sValue1 = sCell.Substring(ik + 2);
-                        ODBCCmd.CommandText = sValue1;
+                        ODBCCmd.CommandText = sCell.Substring(ik + 2);
 
                         cadnet.AcadTool.WriteMessage(string.Format("\n执行数据库操作:{0}\n", ODBCCmd.CommandText));
                         cmdTest = ODBCCmd.CommandText;
@@ -998,8 +994,7 @@ namespace BribeTec
                         sCell = ayInsertString[i];
                         int ik = sCell.IndexOf("$$");
                         sRowKey = sCell.Substring(0, ik);
-                        string sValue1 = sCell.Substring(ik + 2);
-                        ODACCmd.CommandText = sValue1;
+                        ODACCmd.CommandText = sCell.Substring(ik + 2);
 
                         cadnet.AcadTool.WriteMessage(string.Format("\n执行数据库操作:{0}\n", ODACCmd.CommandText));
                         cmdTest = ODACCmd.CommandText;
@@ -1050,7 +1045,6 @@ namespace BribeTec
             string sCurrentDir = "";
             string sSelectSql = "";
             string sOdbcConn;
-            string sFieldValue;
 
             ResultBufferEnumerator rbe = args.GetEnumerator();
             while (rbe.MoveNext())
@@ -1088,8 +1082,7 @@ namespace BribeTec
                 // message is returned in their place.
                 for (c = 0; c < table.Columns.Count; ++c)
                 {
-                    sFieldValue = table.Columns[c].ColumnName;
-                    ayRes.Add(sFieldValue);
+                    ayRes.Add(table.Columns[c].ColumnName);
                 }                
             }
             catch (Exception e)
@@ -1103,8 +1096,7 @@ namespace BribeTec
             {
                 for (c = 0; c < ayRes.Count; ++c)
                 {
-                    sFieldValue = ayRes[c];
-                    resBuf.Add(new TypedValue(AcadTool.RTSTR, sFieldValue));
+                    resBuf.Add(new TypedValue(AcadTool.RTSTR, ayRes[c]));
                 }
             }
             else
@@ -1262,10 +1254,8 @@ namespace BribeTec
             // shorter length.
             for (; iarg < ayTagName.Count && iarg < ayTagValue.Count; ++iarg)
             {
-                sVar = ayTagName[iarg];
-                string s = ayTagValue[iarg];
-                UC.m_ayTagName.Add(sVar);
-                UC.m_ayTagValue.Add(s);
+                UC.m_ayTagName.Add(ayTagName[iarg]);
+                UC.m_ayTagValue.Add(ayTagValue[iarg]);
             }
 
             DatabaseSummaryInfoBuilder dsiBuilder = new DatabaseSummaryInfoBuilder(at.currentDb.SummaryInfo);
@@ -1371,10 +1361,8 @@ namespace BribeTec
             iarg = 0;
             for (; iarg < ayTagName.Count && iarg < ayTagValue.Count; ++iarg)
             {
-                sVar = ayTagName[iarg];
-                string s = ayTagValue[iarg];
-                UC.m_ayTagName.Add(sVar);
-                UC.m_ayTagValue.Add(s);
+                UC.m_ayTagName.Add(ayTagName[iarg]);
+                UC.m_ayTagValue.Add(ayTagValue[iarg]);
             }
 
             DatabaseSummaryInfoBuilder dsiBuilder = new DatabaseSummaryInfoBuilder(at.currentDb.SummaryInfo);
