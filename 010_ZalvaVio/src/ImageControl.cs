@@ -297,13 +297,13 @@ namespace ZalvaVio
                 // Shrinks the source to 80% around its centre, so less of the image fills the
                 // view. Example: 1000 wide becomes 800 and X moves 100 right.
                 double newWidth = sz.Width * 0.8;
-                double newHeiht = sz.Height * 0.8;
+                double newHeight = sz.Height * 0.8;
                 double x = (sz.Width - newWidth) / 2;
-                double y = (sz.Height - newHeiht) / 2;
+                double y = (sz.Height - newHeight) / 2;
                 pt.X += (int)x;
                 pt.Y += (int)y;
                 m_ImageRect.Location = pt;
-                m_ImageRect.Size = new Size((int)newWidth, (int)newHeiht);
+                m_ImageRect.Size = new Size((int)newWidth, (int)newHeight);
                 this.Invalidate();
             }
             else if (btnName == btnZoomIn.Name)
@@ -316,13 +316,13 @@ namespace ZalvaVio
                 Size sz = m_ImageRect.Size;
                 // The inverse of 0.8: 800 wide becomes 1000 and X moves 100 left.
                 double newWidth = sz.Width * 1.25;
-                double newHeiht = sz.Height * 1.25;
+                double newHeight = sz.Height * 1.25;
                 double x = (sz.Width - newWidth) / 2;
-                double y = (sz.Height - newHeiht) / 2;
+                double y = (sz.Height - newHeight) / 2;
                 pt.X += (int)x;
                 pt.Y += (int)y;
                 m_ImageRect.Location = pt;
-                m_ImageRect.Size = new Size((int)newWidth, (int)newHeiht);
+                m_ImageRect.Size = new Size((int)newWidth, (int)newHeight);
                 this.Invalidate();
             }
             else if (btnName == btnZoomFull.Name)

@@ -273,13 +273,13 @@ namespace ZalvaVio
                         // example, "Select * from Parts Order by Code" with filter "Len>10"
                         // becomes "Select * from Parts  where Len>10 Order by Code", with the
                         // extra spaces left in.
-                        int flagPos = sSQLOpen.IndexOf("Order By", StringComparison.InvariantCultureIgnoreCase);
+                        int orderPos = sSQLOpen.IndexOf("Order By", StringComparison.InvariantCultureIgnoreCase);
                         string orderstr = "";
                         string substr;
-                        if (flagPos > 0)
+                        if (orderPos > 0)
                         {
-                            substr = sSQLOpen.Substring(0, flagPos);
-                            orderstr = sSQLOpen.Substring(flagPos);
+                            substr = sSQLOpen.Substring(0, orderPos);
+                            orderstr = sSQLOpen.Substring(orderPos);
                         }
                         else
                         {

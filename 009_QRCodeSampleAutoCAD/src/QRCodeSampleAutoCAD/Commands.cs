@@ -31,14 +31,14 @@ namespace QRCodeSampleAutoCAD
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 Point3d ptMin = new Point3d(), ptMax = new Point3d();
-                Solid solid3d;
+                Solid solid;
                 Point3d p1, p2, p3, p4;
                 ObjectId objectID;
                 List<ObjectId> objectIDList = new List<ObjectId>();
                 int moduleSize = dlg.m_QRSize;
                 // Set until the first dark module is found, so ptMin and ptMax start from a real
                 // square and not from the origin.
-                bool flagOne = true;
+                bool isFirstModule = true;
 
                 // The matrix is treated as square: its outer length bounds both loops, and it is
                 // indexed as [column][row].
@@ -46,7 +46,7 @@ namespace QRCodeSampleAutoCAD
                 {
                     for (int colCount = 0; colCount < dlg.m_matrix.Length; colCount++)
                     {
-                        // if QR module is not blank assign parameters to solid 3d
+                        // if QR module is not blank assign parameters to a solid
                         if (dlg.m_matrix[colCount][rowCount])
                         {
                             double left = colCount * moduleSize;
@@ -64,15 +64,15 @@ namespace QRCodeSampleAutoCAD
 
                             // A Solid fills its points in the order 1, 2, 4, 3, so passing p4
                             // before p3 gives a full square and not a bow-tie shape.
-                            solid3d = new Solid(p1, p2, p4, p3);
-                            objectID = AcadTool.appendEntity(solid3d);
+                            solid = new Solid(p1, p2, p4, p3);
+                            objectID = AcadTool.appendEntity(solid);
                             objectIDList.Add(objectID);
 
-                            if (flagOne)
+                            if (isFirstModule)
                             {
                                 ptMin = new Point3d(p1.X, p1.Y, 0);
                                 ptMax = new Point3d(p3.X, p3.Y, 0);
-                                flagOne = false;
+                                isFirstModule = false;
                             }
                             else
                             {

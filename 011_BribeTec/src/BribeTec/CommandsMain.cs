@@ -121,7 +121,7 @@ namespace BribeTec
             m_ayCellReadonlyValue = new List<string>();
 
             string sName;
-            string sResut;
+            string sResult;
 
             ResultBufferEnumerator rbe = args.GetEnumerator();
             while (rbe.MoveNext())
@@ -132,21 +132,21 @@ namespace BribeTec
                 if (i > 0 )
                 {
                     sName = sCell.Substring(0, i);
-                    sResut = sCell.Substring(i + 1);
+                    sResult = sCell.Substring(i + 1);
                     // A non-integer ActiveRow or ActiveColumn is stored as an ordinary cell
                     // instead.
-                    if (string.Compare(sName, "ActiveRow", true) == 0 && myUtil.isInteger(sResut, out k))
+                    if (string.Compare(sName, "ActiveRow", true) == 0 && myUtil.isInteger(sResult, out k))
                     {
                         m_iActiveRowIndex = k;
                     }
-                    else if (string.Compare(sName, "ActiveColumn", true) == 0 && myUtil.isInteger(sResut, out k))
+                    else if (string.Compare(sName, "ActiveColumn", true) == 0 && myUtil.isInteger(sResult, out k))
                     {
                         m_iActiveColumnIndex = k;
                     }
                     else
                     {
                         m_ayCellName.Add(sName);
-                        m_ayCellValue.Add(sResut);
+                        m_ayCellValue.Add(sResult);
                     }
                 }                
             }
@@ -168,7 +168,7 @@ namespace BribeTec
         {
             int i;
             string sName;
-            string sResut;
+            string sResult;
             string sReadonlyValue;
            
             ayQuerySql = new List<string>();
@@ -203,7 +203,7 @@ namespace BribeTec
                     UC.m_ayInfoValue.Add(DProperty.Value.ToString());
                 }
 
-                UC.UpdateCell(out sResut, at.currentEditor);                               
+                UC.UpdateCell(out sResult, at.currentEditor);                               
 
                 for (i = 0; i < UC.m_ayResult.Count; ++i)
                 {                    
@@ -212,22 +212,22 @@ namespace BribeTec
                     if (j > 0)
                     {
                         sName = s.Substring(0, j);
-                        sResut = s.Substring(j + 1);
+                        sResult = s.Substring(j + 1);
                         // QuerySql entries are collected in order, and empty ones are skipped.
                         if (string.Compare(sName, "QuerySql", true) == 0)
                         {
-                            if (sResut.Length > 0)
+                            if (sResult.Length > 0)
                             {
-                               ayQuerySql.Add(sResut);
+                               ayQuerySql.Add(sResult);
                             }
                             continue;
                         }
                         else if (string.Compare(sName, "图号检查", true) == 0)
                         {
-                            if (sResut.Length > 0)
+                            if (sResult.Length > 0)
                             {
                                 // Several check results are joined together with no separator.
-                                sDrawNoCheck = sDrawNoCheck + sResut;
+                                sDrawNoCheck = sDrawNoCheck + sResult;
                             }
                             continue;
                         }
@@ -236,25 +236,25 @@ namespace BribeTec
                             // A result of the form "value|readonly" records the readonly part. The
                             // value part is stored only when it is non-empty (j > 0). A result
                             // without '|' is ignored for cells.
-                            j = sResut.IndexOf('|');
+                            j = sResult.IndexOf('|');
                             if (j>=0 && m_ayCellName.IndexOf(sName)>=0)
                             {
-                                sReadonlyValue = sResut.Substring(j + 1);
+                                sReadonlyValue = sResult.Substring(j + 1);
                                 m_ayCellReadonlyName.Add(sName);
                                 m_ayCellReadonlyValue.Add(sReadonlyValue);
 
                                 if (j > 0)
                                 {
-                                    sResut = sResut.Substring(0, j);
+                                    sResult = sResult.Substring(0, j);
                                     j = m_ayCellResultName.IndexOf(sName);
                                     if (j >= 0)
                                     {
-                                        m_ayCellResultValue[j] = sResut;
+                                        m_ayCellResultValue[j] = sResult;
                                     }
                                     else
                                     {
                                         m_ayCellResultName.Add(sName);
-                                        m_ayCellResultValue.Add(sResut);
+                                        m_ayCellResultValue.Add(sResult);
                                     }
                                 }
                             }
@@ -882,7 +882,7 @@ namespace BribeTec
 
             string sConn="";
             string sOracleType="";
-            string cmdTest = "";
+            string sCommandText = "";
             string sRowKey = "";
             
             while (rbe.MoveNext())
@@ -952,7 +952,7 @@ namespace BribeTec
                         ODBCCmd.CommandText = sCell.Substring(ik + 2);
 
                         cadnet.AcadTool.WriteMessage(string.Format("\n执行数据库操作:{0}\n", ODBCCmd.CommandText));
-                        cmdTest = ODBCCmd.CommandText;
+                        sCommandText = ODBCCmd.CommandText;
                         ODBCCmd.ExecuteNonQuery();
 
                     }
@@ -966,7 +966,7 @@ namespace BribeTec
                     cadnet.AcadTool.WriteMessage(string.Format("\n发生如下错误:{0}\n", e.Message));
                     cadnet.AcadTool.WriteMessage(string.Format("\n{0}发生错误:\n", sRowKey));
 
-                    WriteLogforCreateBOMtoOracle(string.Format("\n执行以下数据库操作{0}\n", cmdTest));
+                    WriteLogforCreateBOMtoOracle(string.Format("\n执行以下数据库操作{0}\n", sCommandText));
                     WriteLogforCreateBOMtoOracle(string.Format("\n发生如下错误:{0}\n", e.Message));
                     WriteLogforCreateBOMtoOracle(string.Format("\n{0}发生错误:\n", sRowKey));                    
                 }
@@ -997,7 +997,7 @@ namespace BribeTec
                         ODACCmd.CommandText = sCell.Substring(ik + 2);
 
                         cadnet.AcadTool.WriteMessage(string.Format("\n执行数据库操作:{0}\n", ODACCmd.CommandText));
-                        cmdTest = ODACCmd.CommandText;
+                        sCommandText = ODACCmd.CommandText;
                         ODACCmd.ExecuteNonQuery();
                     }
                     trans.Commit();
@@ -1009,7 +1009,7 @@ namespace BribeTec
                     cadnet.AcadTool.WriteMessage(string.Format("\n发生以下错误:{0}\n", e.Message));
                     cadnet.AcadTool.WriteMessage(string.Format("\n{0}发生错误:\n", sRowKey));
 
-                    WriteLogforCreateBOMtoOracle(string.Format("\n执行以下数据库操作:{0}\n", cmdTest));
+                    WriteLogforCreateBOMtoOracle(string.Format("\n执行以下数据库操作:{0}\n", sCommandText));
                     WriteLogforCreateBOMtoOracle(string.Format("\n发生以下错误:{0}\n", e.Message));
                     WriteLogforCreateBOMtoOracle(string.Format("\n{0}发生错误:\n", sRowKey));                    
                 }

@@ -40,7 +40,7 @@ namespace BribeTec
         private string[] m_arrayBoard;
         private string m_strTube = "";
         private string[] m_arrayTube;
-        private double m_iTheoryWeight = 0;
+        private double m_dTheoryWeight = 0;
         private bool m_IsAccess = false;
 
         public HGGCCalulateEx(string sAppPath)
@@ -343,10 +343,10 @@ namespace BribeTec
         /// <summary>
         /// 计算返回重量
         /// </summary>
-        public int Calculate(ref string sMessage,out double dWeigt)
+        public int Calculate(ref string sMessage,out double dWeight)
         {
             DataTable ds = new DataTable();
-            dWeigt = 0;
+            dWeight = 0;
             string sSQL;
             string sKey = "";    // 数据库关键字
             string sErrInfo="";
@@ -481,7 +481,7 @@ namespace BribeTec
             else
             {
                 DataRow row;
-                string sLBFG, sHBCUsable;
+                string sStatus, sHBCUsable;
                 for (int iRow = 0; iRow < ds.Rows.Count; iRow++)
                 {
                     row = ds.Rows[iRow];
@@ -490,9 +490,9 @@ namespace BribeTec
                     // already added an empty key entry, so the result list can name the key twice.
                     if (!Convert.IsDBNull(row["HBC_USABLE"]) && !Convert.IsDBNull(row["STATUS"]))
                     {
-                        sLBFG = row["STATUS"].ToString();
+                        sStatus = row["STATUS"].ToString();
                         sHBCUsable = row["HBC_USABLE"].ToString();
-                        if (sLBFG.Length > 0 && sLBFG[0] == '1' && sHBCUsable.Length > 0 && sHBCUsable[0] == '1')
+                        if (sStatus.Length > 0 && sStatus[0] == '1' && sHBCUsable.Length > 0 && sHBCUsable[0] == '1')
                         {
                             iRet = 0;
                             if (!Convert.IsDBNull(row[m_strDatabaseTheoryWeight]))
@@ -516,7 +516,7 @@ namespace BribeTec
                             m_ayCellResultName.Add(sKey);
                             m_ayCellResultValue.Add("");
                             iRet = 0;
-                            CommandsMain.WriteLog(string.Format("无效编码 SATUS={0} HBC_USABLE={1}", sLBFG, sHBCUsable));
+                            CommandsMain.WriteLog(string.Format("无效编码 SATUS={0} HBC_USABLE={1}", sStatus, sHBCUsable));
                         }
                     }
                     else
@@ -530,7 +530,7 @@ namespace BribeTec
                 }
             }
             // A weight is worked out only when a usable row gave a positive theory weight. A zero
-            // or null theory weight leaves dWeigt at 0 and fills no weight cells.
+            // or null theory weight leaves dWeight at 0 and fills no weight cells.
             if(iRet==0 && dTheory>0)
             {
                 double dReadBoardL = 0, dReadBoardW = 0;
@@ -577,8 +577,8 @@ namespace BribeTec
                         isFound = true;
                         // Plate weight is length × width (mm) × theory weight per square metre.
                         // Example: 2000 × 1000 × 78.5 × 1e-6 = 157.
-                        dWeigt = dReadBoardL * dReadBoardW * dTheory * 0.001 * 0.001;
-                        CommandsMain.WriteLog(string.Format("Is board Weight={0}", dWeigt));
+                        dWeight = dReadBoardL * dReadBoardW * dTheory * 0.001 * 0.001;
+                        CommandsMain.WriteLog(string.Format("Is board Weight={0}", dWeight));
                         break;
                     }
                 }
@@ -594,19 +594,19 @@ namespace BribeTec
                             isFound = true;
                             // Tube weight is length (mm) × theory weight per metre. Example: 6000
                             // × 3.2 × 0.001 = 19.2.
-                            dWeigt = dReadBoardL * dTheory * 0.001;
-                            CommandsMain.WriteLog(string.Format("Is tube Weight={0}", dWeigt));
+                            dWeight = dReadBoardL * dTheory * 0.001;
+                            CommandsMain.WriteLog(string.Format("Is tube Weight={0}", dWeight));
                             break;
                         }
                     }
                     if (!isFound)
                     {
                         // Any other category takes the theory weight as the weight of one piece.
-                        dWeigt = dTheory;
+                        dWeight = dTheory;
                     }
                 }
 
-                if(dWeigt>0)
+                if(dWeight>0)
                 {
                     string sFieldName, sResult;
                     if(iWeigh>=0)
@@ -615,10 +615,10 @@ namespace BribeTec
                         // "0.#0" always gives two decimals here, because the last digit is
                         // required: 12.345 becomes "12.35" and 3 becomes "3.00". The rounded value
                         // is read back so that the total uses the same figure that is shown.
-                        sResult = String.Format("{0:0.#0}", dWeigt);
+                        sResult = String.Format("{0:0.#0}", dWeight);
                         m_ayCellResultName.Add(sFieldName);
                         m_ayCellResultValue.Add(sResult);
-                        dWeigt = Convert.ToDouble(sResult);
+                        dWeight = Convert.ToDouble(sResult);
                         CommandsMain.WriteLog(string.Format("{0}={1}", sFieldName, sResult));
                     }
                     // The total is written only when both the quantity and total columns exist and
@@ -630,7 +630,7 @@ namespace BribeTec
                         if (myUtil.isNumeric(m_ayGridCellValue[iWeighNumber],out dNumber))
                         {
                             sFieldName = m_ayGridCellName[iTotalWeigh];
-                            sResult = String.Format("{0:0.#0}", dWeigt * dNumber);
+                            sResult = String.Format("{0:0.#0}", dWeight * dNumber);
                             m_ayCellResultName.Add(sFieldName);
                             m_ayCellResultValue.Add(sResult);
                             CommandsMain.WriteLog(string.Format("{0}={1}", sFieldName, sResult));

@@ -42,7 +42,7 @@ namespace BribeTec
         private string m_strTube;
         private string[] m_arrayTube;
         private int m_Set = 1;
-        private double m_iTheoryWeight ;
+        private double m_dTheoryWeight ;
         private string m_strDM_Gen;
         
         private string m_strCLCode;
@@ -295,22 +295,22 @@ namespace BribeTec
         /// </summary>
         public int GetDMGen(string sCode, out string sDM_Gen)
         {
-            int oDWGStdlib_RetValue = AcadTool.RTNONE;
-            string oDWGStdlib_sSql;
+            int iRetValue = AcadTool.RTNONE;
+            string sSql;
              
-            DataTable oDWGStdlib_Table = new DataTable();
+            DataTable tblDMGen = new DataTable();
 
             sDM_Gen = "" ;
             if (!CommandsMain.IsAccessTest)
             {
-                oDWGStdlib_sSql = string.Format("select {0} from {1}.{2} {3} where {4} = :code",
+                sSql = string.Format("select {0} from {1}.{2} {3} where {4} = :code",
                         m_strDM_Gen,
                           m_strDatabaseName,
                        m_strDatabaseTableName, "", m_strDatabaseKeyfield);
             }
             else
             {
-                oDWGStdlib_sSql = string.Format("select {0} from {1} where {2} = ?",
+                sSql = string.Format("select {0} from {1} where {2} = ?",
                         m_strDM_Gen,
                        m_strDatabaseTableName, m_strDatabaseKeyfield);
             }
@@ -318,34 +318,34 @@ namespace BribeTec
             {
                 if (!CommandsMain.IsAccessTest)
                 {
-                    OracleDataAdapter oda = new OracleDataAdapter(oDWGStdlib_sSql, m_ConnectString);
+                    OracleDataAdapter oda = new OracleDataAdapter(sSql, m_ConnectString);
                     oda.SelectCommand.Parameters.Add(new OracleParameter("code", sCode ?? ""));
-                    oda.Fill(oDWGStdlib_Table);
+                    oda.Fill(tblDMGen);
                 }
                 else
                 {
-                    OdbcDataAdapter oda = new OdbcDataAdapter(oDWGStdlib_sSql, m_ConnectString);
+                    OdbcDataAdapter oda = new OdbcDataAdapter(sSql, m_ConnectString);
                     oda.SelectCommand.Parameters.AddWithValue("@code", sCode ?? "");
-                    oda.Fill(oDWGStdlib_Table);
+                    oda.Fill(tblDMGen);
                 }
 
-                if (oDWGStdlib_Table.Rows.Count > 0)
+                if (tblDMGen.Rows.Count > 0)
                 {
-                    if (!Convert.IsDBNull(oDWGStdlib_Table.Rows[0][m_strDM_Gen]))
+                    if (!Convert.IsDBNull(tblDMGen.Rows[0][m_strDM_Gen]))
                     {
-                        sDM_Gen = oDWGStdlib_Table.Rows[0][m_strDM_Gen].ToString();
+                        sDM_Gen = tblDMGen.Rows[0][m_strDM_Gen].ToString();
                     }
 
-                    oDWGStdlib_RetValue = AcadTool.RTNORM;
+                    iRetValue = AcadTool.RTNORM;
                 }
             }
             catch (Exception err)
             {
                 m_Error = err.Message;
                 CommandsMain.WriteLog(string.Format("iSet={0} GetDMGen Error:{1}", m_Set, m_Error));
-                oDWGStdlib_RetValue = AcadTool.RTERROR;
+                iRetValue = AcadTool.RTERROR;
             }
-            return oDWGStdlib_RetValue;
+            return iRetValue;
         }
 
         /// <summary>
@@ -401,17 +401,17 @@ namespace BribeTec
 
             //计算理论重量
             
-            m_iTheoryWeight =  -1 ;
+            m_dTheoryWeight =  -1 ;
             if (CLIsBoard() || CLIsTube())
             {
                 if (!Convert.IsDBNull(dr[m_strDatabaseTheoryWeight]))
                 {
-                    m_iTheoryWeight = Convert.ToDouble(dr[m_strDatabaseTheoryWeight]);
+                    m_dTheoryWeight = Convert.ToDouble(dr[m_strDatabaseTheoryWeight]);
                     // Rounds to 3 decimals, for example 7.85049 becomes "7.85". The tiny offset
                     // added after keeps later 2-decimal formatting from rounding a value sitting
                     // on a half downward.
-                    string sRound = string.Format("{0:0.###}",m_iTheoryWeight);
-                    m_iTheoryWeight = Convert.ToDouble(sRound) + 0.000000000001;
+                    string sRound = string.Format("{0:0.###}",m_dTheoryWeight);
+                    m_dTheoryWeight = Convert.ToDouble(sRound) + 0.000000000001;
                 }
                 else
                 {
@@ -522,7 +522,7 @@ namespace BribeTec
             //计算总重和单重的值
              int iCount = 0, iSumIndex= -1,iPerIndex = -1;
             double dLen = 0, dWid = 0;
-            double dSumWeight, dPerWeight;
+            double dPieceWeight, dTotalWeight;
 
             for (i = 0; i < ayGridCellName.Count && i < ayGridCellValue.Count; i++)
             {
@@ -565,26 +565,26 @@ namespace BribeTec
             {
                 // Plate weight is theory weight times area in square metres, for example 78.5 ×
                 // 2000 × 1000 × 1e-6 = 157.
-                dSumWeight = m_iTheoryWeight * dLen * dWid * 0.001 * 0.001;
+                dPieceWeight = m_dTheoryWeight * dLen * dWid * 0.001 * 0.001;
             }
             else if (CLIsTube())
             {
                 // Tube weight is theory weight times length in metres, for example 3.2 × 1500 ×
                 // 0.001 = 4.8.
-                dSumWeight = m_iTheoryWeight * dLen * 0.001;
+                dPieceWeight = m_dTheoryWeight * dLen * 0.001;
             }
             else
             {
-                dSumWeight = -1;
+                dPieceWeight = -1;
             }
-            if (dSumWeight > 0)
+            if (dPieceWeight > 0)
             {
                 if (iPerIndex >= 0)
                 {
                     sGridValue = ayGridCellValue[iPerIndex];
                     // Outputs at least two decimals, for example 157 becomes "157.00". A cell is
                     // only rewritten when this text differs.
-                    sLookFieldValue = String.Format("{0:0.#0}", dSumWeight);
+                    sLookFieldValue = String.Format("{0:0.#0}", dPieceWeight);
                     if (sLookFieldValue != sGridValue)
                     {
                         sGridCellName = ayGridCellName[iPerIndex];
@@ -597,9 +597,9 @@ namespace BribeTec
                     // positive, and a total column is present.
                     if (iCount > 0 && iSumIndex >= 0)
                     {
-                        dPerWeight = dSumWeight * iCount;
+                        dTotalWeight = dPieceWeight * iCount;
                         sGridValue = ayGridCellValue[iSumIndex];
-                        sLookFieldValue = String.Format("{0:0.#0}", dPerWeight);
+                        sLookFieldValue = String.Format("{0:0.#0}", dTotalWeight);
                         if (sLookFieldValue != sGridValue)
                         {
                             sGridCellName = ayGridCellName[iSumIndex];

@@ -153,14 +153,14 @@ namespace BribeTec
                 m_ayDatabaseServiceName.Add(str);
             }
 
-            StringCollection iTemp = new StringCollection();
+            StringCollection ayKeys = new StringCollection();
             // Key order in QueryTableHead1 gives the column names, and their values give the
             // matching display titles.
-            YCKIni.ReadSection("QueryTableHead1", iTemp);
-            for (int i = 0; i < iTemp.Count; i++)
+            YCKIni.ReadSection("QueryTableHead1", ayKeys);
+            for (int i = 0; i < ayKeys.Count; i++)
             {
                 string sValue;
-                string sKey = iTemp[i];
+                string sKey = ayKeys[i];
                 m_ayColumn.Add(sKey);
                 sValue = YCKIni.ReadString("QueryTableHead1", sKey, "");
                 m_ayTitle.Add(sValue);

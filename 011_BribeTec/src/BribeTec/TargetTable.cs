@@ -20,18 +20,18 @@ namespace BribeTec
         }
         public bool Sort()
         {
-            OdbcConnection m_mdbCad = new OdbcConnection("Driver={Microsoft Access Driver (*.mdb, *.accdb)};Dbq=" + m_DBFile + ";Uid=Admin;");
+            OdbcConnection mdbCad = new OdbcConnection("Driver={Microsoft Access Driver (*.mdb, *.accdb)};Dbq=" + m_DBFile + ";Uid=Admin;");
             OdbcDataAdapter rs;
             DataTable Table = new DataTable();
-            rs = new OdbcDataAdapter("Select * from TargetTable", m_mdbCad);
-            OdbcCommand m_commandAcc = new OdbcCommand("", m_mdbCad);
+            rs = new OdbcDataAdapter("Select * from TargetTable", mdbCad);
+            OdbcCommand commandAcc = new OdbcCommand("", mdbCad);
             OdbcTransaction trans = null;
             DataTable dtNew;
 
             int iCols, iRows;
             try
             {
-                m_mdbCad.Open();
+                mdbCad.Open();
                 rs.Fill(Table);
 
                 iCols = Table.Columns.Count;
@@ -136,10 +136,10 @@ namespace BribeTec
 
                 // All rows are deleted before reinsertion in one transaction, so a failed insert
                 // leaves the table as it was.
-                trans = m_mdbCad.BeginTransaction();
-                m_commandAcc.Transaction = trans;
-                m_commandAcc.CommandText = "Delete from TargetTable";
-                m_commandAcc.ExecuteNonQuery();
+                trans = mdbCad.BeginTransaction();
+                commandAcc.Transaction = trans;
+                commandAcc.CommandText = "Delete from TargetTable";
+                commandAcc.ExecuteNonQuery();
 
                 str[0] = "";
                 str[1] = "";
@@ -159,7 +159,7 @@ namespace BribeTec
 
                 iCols = Table.Columns.Count;
                 iRows = Table.Rows.Count;
-                AcadTool.WriteMessage( "\n" + m_commandAcc.CommandText);
+                AcadTool.WriteMessage( "\n" + commandAcc.CommandText);
                 for (j = 0; j < dtNew.Rows.Count; j++)
                 {
                     drIndex = dtNew.Rows[j];
@@ -212,8 +212,8 @@ namespace BribeTec
                                 str[1] = str[1] + "," + sValue ;
                             }
                         }
-                        m_commandAcc.CommandText = string.Format("Insert into TargetTable ({0}) values ({1})", str[0], str[1]);
-                        m_commandAcc.ExecuteNonQuery();
+                        commandAcc.CommandText = string.Format("Insert into TargetTable ({0}) values ({1})", str[0], str[1]);
+                        commandAcc.ExecuteNonQuery();
                     }
                 }
                 trans.Commit();
@@ -226,8 +226,8 @@ namespace BribeTec
             }
             finally
             {
-                m_mdbCad.Close();
-                m_mdbCad.Dispose();
+                mdbCad.Close();
+                mdbCad.Dispose();
             }
             return true;
         }
