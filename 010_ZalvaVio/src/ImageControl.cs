@@ -59,7 +59,7 @@ namespace ZalvaVio
         /// <summary>
         /// 0正常显示，4拖动，5局部放大，6 充满
         /// </summary>
-        int m_ShowStatus = 0;
+        int m_ShowStatus = m_iNormal;
         Rectangle lastRect = Rectangle.Empty;
         Size m_ImageSize = new Size();
         Rectangle m_ImageRect = Rectangle.Empty;
@@ -289,7 +289,7 @@ namespace ZalvaVio
                 // zoom.
                 if (m_ShowStatus == m_iZoomFit)
                 {
-                    m_ShowStatus = 0;
+                    m_ShowStatus = m_iNormal;
                 }
 
                 Point pt = m_ImageRect.Location;
@@ -310,7 +310,7 @@ namespace ZalvaVio
             {//放大
                 if (m_ShowStatus == m_iZoomFit)
                 {
-                    m_ShowStatus = 0;
+                    m_ShowStatus = m_iNormal;
                 }
                 Point pt = m_ImageRect.Location;
                 Size sz = m_ImageRect.Size;
