@@ -600,55 +600,6 @@ namespace cadnet
             useThisAngleResult = e.Result;
         }
 
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
         //辅助变量,如果为0,则不改变大小
         public static List<ObjectId> CreateEntity(CGeoEntity cEnt, double dTxtHeight = 0)
         {
@@ -938,34 +889,6 @@ namespace cadnet
             dim.Rotation = GeometryEx.Geo.Dtr(dat.m_Rotate);
             return AcadTool.appendEntity(dim);
         }
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
-
 
         /// <summary>
         /// result buffer type codes
