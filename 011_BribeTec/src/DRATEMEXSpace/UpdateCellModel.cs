@@ -127,7 +127,7 @@ namespace DRATEMEXSpace
             string sTagValue;
             //store all global-variable for javascript
             List<string> glbTagName = new List<string>();
-            List<string> glbVarialeValue = new List<string>();
+            List<string> glbVariableValue = new List<string>();
             string sExpressAll = "";
 
             //read value from accessary js files
@@ -187,7 +187,7 @@ namespace DRATEMEXSpace
                                 // Remembered so an output cell's tagValue can reuse the raw,
                                 // unescaped value.
                                 glbTagName.Add(sAttrName);
-                                glbVarialeValue.Add(sTagValue);
+                                glbVariableValue.Add(sTagValue);
                             }
                         }
                         else
@@ -208,7 +208,7 @@ namespace DRATEMEXSpace
                                 sExpressAll = sExpressAll + sCalExpress;
 
                             glbTagName.Add(sAttrName);
-                            glbVarialeValue.Add(sTagValue);
+                            glbVariableValue.Add(sTagValue);
                         }
                     }
                 }
@@ -281,8 +281,8 @@ namespace DRATEMEXSpace
                             // tagValue names a variable from the first pass. If it is not found,
                             // the line is "tag=" with an empty value.
                             j = FindInList(glbTagName, sExpress);
-                            if (j >= 0 && j < glbVarialeValue.Count)
-                                sCalExpress = sTagName + "=" + glbVarialeValue[j];
+                            if (j >= 0 && j < glbVariableValue.Count)
+                                sCalExpress = sTagName + "=" + glbVariableValue[j];
                             else
                                 sCalExpress = sTagName + "=";
 
