@@ -169,7 +169,7 @@ namespace BribeTec
                 if (sState == "1")
                 {//只找到一条纪录，但状态为1，状态为1说明已作废
                     sMessage = sMessage + "此材料代码已作废，请选择其他材料！" + Environment.NewLine;
-                    ConvertRecortsetPtrToRecordMap(m_Table.Rows[0], ref sMessage);
+                    ConvertRecordsetPtrToRecordMap(m_Table.Rows[0], ref sMessage);
                     Result = true;
                 }
                 else if (sState == "0")
@@ -177,7 +177,7 @@ namespace BribeTec
                     // A valid record clears earlier messages, so only the missing-field notes from
                     // the conversion below remain.
                     sMessage = "";
-                    ConvertRecortsetPtrToRecordMap(m_Table.Rows[0], ref sMessage);
+                    ConvertRecordsetPtrToRecordMap(m_Table.Rows[0], ref sMessage);
                     Result = true;
                 }
                 else
@@ -201,7 +201,7 @@ namespace BribeTec
                     else if (sState == "0")
                     {//打到了第一条可用的纪录
                         sMessage = "";
-                        ConvertRecortsetPtrToRecordMap(m_Table.Rows[i], ref sMessage);
+                        ConvertRecordsetPtrToRecordMap(m_Table.Rows[i], ref sMessage);
                         Result = true;
                         break;
                     }
@@ -373,7 +373,7 @@ namespace BribeTec
         }
 
         //将返回的数据记录转成map存贮，方便访问
-        private void ConvertRecortsetPtrToRecordMap(DataRow dr, ref string sMessage)
+        private void ConvertRecordsetPtrToRecordMap(DataRow dr, ref string sMessage)
         {
 
             m_ayFields = new List<string>();
