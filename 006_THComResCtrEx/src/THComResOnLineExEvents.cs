@@ -43,11 +43,9 @@ namespace THComResCtrEx
 
         /// <summary>
         /// The teardown that Dispose runs: unadvises every sink still in the list and releases the
-        /// connection point. A destructor cannot be called by name, so this is a plain method.
+        /// connection point.
         /// </summary>
-#pragma warning disable CS0465
-        private void Finalize()
-#pragma warning restore CS0465
+        private void ReleaseConnectionPoint()
         {
             System.Threading.Monitor.Enter(this);
             try

@@ -140,12 +140,11 @@ namespace THComResCtrEx
         }
 
         /// <summary>
-        /// Runs the finalizer's teardown now, then SuppressFinalize stops the GC from running that
-        /// teardown a second time.
+        /// Runs the teardown now, then SuppressFinalize stops the GC from finalizing the provider.
         /// </summary>
         public void Dispose()
         {
-            this.Finalize();
+            this.ReleaseConnectionPoint();
             GC.SuppressFinalize(this);
         }
 
@@ -159,7 +158,7 @@ namespace THComResCtrEx
             Guid riid = new Guid(new byte[] { 0x8d, 0x9c, 0x3f, 220, 0x3e, 0x2c, 0x80, 0x44, 0x84, 0xf2, 0xc7, 0x68, 0x16, 0xdf, 0x87, 0x52 });
             // On a failing HRESULT this throws, and the add that called it registers nothing.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref riid, out ppCP);
-            this.m_ConnectionPoint = (IConnectionPoint) ppCP;
+            this.m_ConnectionPoint = ppCP;
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
