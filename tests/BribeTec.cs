@@ -9,7 +9,7 @@ using Oracle.ManagedDataAccess.Client;
 namespace Tests
 {
     /// <summary>
-    /// The 011 plug-in in the install layout it expects, as the CAD program loads it: the shipped
+    /// The BribeTec plug-in in the install layout it expects, as the CAD program loads it: the shipped
     /// settings in Support (the plug-in's folder), MCADSetting and Table, with the material table
     /// on the PostgreSQL server of the tests and in Support/material.mdb.
     /// </summary>
@@ -21,7 +21,7 @@ namespace Tests
 
         static BribeTec()
         {
-            Copy(Path.Combine(DownloaderTests.Root, "011_BribeTec", "install"), Install);
+            Copy(Path.Combine(DownloaderTests.Root, "BribeTec", "install"), Install);
             foreach (string dll in Directory.GetFiles(Cad.Bin, "*.dll").Concat(new[] { Path.Combine(Cad.Bin, "acad.exe") }))
             {
                 File.Copy(dll, Path.Combine(Support, Path.GetFileName(dll)));
@@ -61,7 +61,7 @@ namespace Tests
         /// </summary>
         public static void Settings(string file, params string[] oldNew)
         {
-            string text = File.ReadAllText(Path.Combine(DownloaderTests.Root, "011_BribeTec", "install", file));
+            string text = File.ReadAllText(Path.Combine(DownloaderTests.Root, "BribeTec", "install", file));
             for (int i = 0; i + 1 < oldNew.Length; i += 2)
             {
                 text = text.Replace(oldNew[i], oldNew[i + 1]);

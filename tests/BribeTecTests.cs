@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 011 BribeTec's LISP functions in their install layout, on the Oracle stand-in (PostgreSQL)
+    /// BribeTec's LISP functions in their install layout, on the Oracle stand-in (PostgreSQL)
     /// and on .mdb files.
     /// </summary>
     public class BribeTecTests

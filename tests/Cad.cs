@@ -76,7 +76,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// A tool folder holding the helper tool stand-in where 002 looks for it and where 007 does
+        /// A tool folder holding the helper tool stand-in where DRATEMEXMgd looks for it and where DRATEMEXMgd19 does
         /// (SupportMgd), and an empty project folder.
         /// </summary>
         public static string ToolFolder(out string project)

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 002 DRATEMEXMgd and 007 DRATEMEXMgd19 through their own LISP functions and commands.
+    /// DRATEMEXMgd and DRATEMEXMgd19 through their own LISP functions and commands.
     /// </summary>
     public class DratemexTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 008 QRCodeAppModel and the commands of 009, with the dialog answered as a user would.
+    /// QRCodeAppModel and the commands of QRCodeSampleAutoCAD, with the dialog answered as a user would.
     /// </summary>
     public class QRCodeTests
     {

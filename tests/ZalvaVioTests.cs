@@ -13,7 +13,7 @@ using ZalvaVio;
 namespace Tests
 {
     /// <summary>
-    /// 010 ZalvaVio: THComResModal on the Access driver and Oracle stand-ins, ResDataControl and
+    /// ZalvaVio: THComResModal on the Access driver and Oracle stand-ins, ResDataControl and
     /// ImageControl hosted on a form as in a program.
     /// </summary>
     public class ZalvaVioTests
@@ -43,7 +43,7 @@ namespace Tests
         {
             string dir = DownloaderTests.TempDir();
             string parts = Path.Combine(dir, "parts.mdb");
-            Sqlite(Path.Combine(dir, "THComRes20.mdb"), File.ReadAllText(Path.Combine(DownloaderTests.Root, "010_ZalvaVio", "data", "THComRes20.sql")) + string.Format(@"
+            Sqlite(Path.Combine(dir, "THComRes20.mdb"), File.ReadAllText(Path.Combine(DownloaderTests.Root, "ZalvaVio", "data", "THComRes20.sql")) + string.Format(@"
 INSERT INTO ResDBPrptys VALUES (1, '{0}', 1, '{1}', '', '');
 INSERT INTO ResDBPrptys VALUES (2, 'Driver={{No such driver}}', 1, '{1}', '', '');
 INSERT INTO ResDBPrptys VALUES (3, '{2}', 3, '', '', '');

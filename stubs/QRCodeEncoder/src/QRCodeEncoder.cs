@@ -1,5 +1,5 @@
 // Stand-in for ThoughtWorks.QRCode.Codec.QRCodeEncoder, which no registry serves: the members that
-// QRCodeApp (008) calls, handing the encoding to the QRCoder package. See README, "Stand-ins".
+// QRCodeApp (QRCodeAppModel) calls, handing the encoding to the QRCoder package. See README, "Stand-ins".
 using System.Drawing;
 using QRCoder;
 

@@ -1,6 +1,6 @@
 -- The THComRes20.mdb catalog that THComResModal reads, in its plainest working form.
 -- Here an .mdb file is an SQLite file (see the Access ODBC driver stand-in):
---     sqlite3 FOLDER/THComRes20.mdb < 010_ZalvaVio/data/THComRes20.sql
+--     sqlite3 FOLDER/THComRes20.mdb < ZalvaVio/data/THComRes20.sql
 -- ResDBPrptys: where a resource's data lives. TheType 2 = SQL Server, 3 = Oracle, other = ODBC
 -- (DBLink is the connection string; DBName, DBUser and DBPWD rebuild an Access one on failure).
 CREATE TABLE ResDBPrptys (ResID INTEGER PRIMARY KEY, DBLink TEXT, TheType INTEGER, DBName TEXT, DBUser TEXT, DBPWD TEXT);
