@@ -117,7 +117,7 @@ namespace DRATEMEXMgd19
         [LispFunction("LSP_CommRes")]
         public object LSP_CommRes(ResultBuffer args)
         {
-            string sPath = "", sMess = "", sType = "";
+            string sPath = "", sApp = "", sType = "";
             string sAppPath, sArgument, sFile;
             int i = 0;
 
@@ -131,7 +131,7 @@ namespace DRATEMEXMgd19
                     {
                         if (i == 0)
                         {
-                            sMess = tv.Value.ToString();
+                            sApp = tv.Value.ToString();
                         }
                         else if (i == 1)
                         {
@@ -151,7 +151,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            if (sMess.Length == 0)
+            if (sApp.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
@@ -165,7 +165,7 @@ namespace DRATEMEXMgd19
 
             // The helper tool is expected at <first argument>\SupportMgd\DRATEMEXResComm.exe. The
             // first argument is used only to locate it.
-            sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
+            sAppPath = sApp + "\\SupportMgd\\DRATEMEXResComm.exe";
             if (sType.Length == 0)
             {
                 sArgument = string.Format("res \"{0}\"", sPath);
@@ -264,7 +264,7 @@ namespace DRATEMEXMgd19
         [LispFunction("LSP_THEfc")]
         public object LSP_THEfc(ResultBuffer args)
         {
-            string sPath = "", sMess = "", sType = "";
+            string sPath = "", sApp = "", sType = "";
             string sAppPath, sArgument, sFile;
             int i = 0;
 
@@ -278,7 +278,7 @@ namespace DRATEMEXMgd19
                     {
                         if (i == 0)
                         {
-                            sMess = tv.Value.ToString();
+                            sApp = tv.Value.ToString();
                         }
                         else if (i == 1)
                         {
@@ -298,7 +298,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            if (sMess.Length == 0)
+            if (sApp.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
@@ -310,7 +310,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
+            sAppPath = sApp + "\\SupportMgd\\DRATEMEXResComm.exe";
             if (sType.Length == 0)
             {
                 sArgument = string.Format("efc \"{0}\"", sPath);
@@ -402,7 +402,7 @@ namespace DRATEMEXMgd19
         {
             AcadTool AT = new AcadTool();
             int i = 0;
-            string sPath = "", sMess = "", sTableName = "";
+            string sPath = "", sApp = "", sTableName = "";
             string sAppPath, sArgument;
             try
             {
@@ -413,7 +413,7 @@ namespace DRATEMEXMgd19
                     {
                         if (i == 0)
                         {
-                            sMess = tv.Value.ToString();
+                            sApp = tv.Value.ToString();
                         }
                         else if (i == 1)
                         {
@@ -433,7 +433,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            if (sMess.Length == 0)
+            if (sApp.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
@@ -445,7 +445,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
+            sAppPath = sApp + "\\SupportMgd\\DRATEMEXResComm.exe";
             if (sTableName.Length == 0)
             {
                 sArgument = string.Format("dts_export \"{0}\"", sPath);
@@ -484,7 +484,7 @@ namespace DRATEMEXMgd19
         {
             AcadTool AT = new AcadTool();
             int i = 0;
-            string sPath = "", sMess = "", sTableName = "";
+            string sPath = "", sApp = "", sTableName = "";
             string sAppPath, sArgument;
             try
             {
@@ -495,7 +495,7 @@ namespace DRATEMEXMgd19
                     {
                         if (i == 0)
                         {
-                            sMess = tv.Value.ToString();
+                            sApp = tv.Value.ToString();
                         }
                         else if (i == 1)
                         {
@@ -515,7 +515,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            if (sMess.Length == 0)
+            if (sApp.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
@@ -527,7 +527,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
+            sAppPath = sApp + "\\SupportMgd\\DRATEMEXResComm.exe";
             // Import requires a table name, unlike export, and refuses to run without one.
             if (sTableName.Length == 0)
             {
@@ -571,7 +571,7 @@ namespace DRATEMEXMgd19
         {
             AcadTool AT = new AcadTool();
             int i = 0;
-            string sPath = "", sMess = "", sTableName = "";
+            string sPath = "", sApp = "", sTableName = "";
             string sAppPath, sArgument;
             AT.currentEditor.WriteMessage("\nLSP_Edps");
             try
@@ -583,7 +583,7 @@ namespace DRATEMEXMgd19
                     {
                         if (i == 0)
                         {
-                            sMess = tv.Value.ToString();
+                            sApp = tv.Value.ToString();
                         }
                         else if (i == 1)
                         {
@@ -599,7 +599,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            if (sMess.Length == 0)
+            if (sApp.Length == 0)
             {
                 AT.currentEditor.WriteMessage("传入参数为空\n");
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
@@ -611,7 +611,7 @@ namespace DRATEMEXMgd19
                 return new TypedValue(AcadTool.RTSHORT, AcadTool.RTNONE);
             }
 
-            sAppPath = sMess + "\\SupportMgd\\DRATEMEXResComm.exe";
+            sAppPath = sApp + "\\SupportMgd\\DRATEMEXResComm.exe";
             if (sTableName.Length == 0)
             {
                 sArgument = string.Format("edps \"{0}\"", sPath);
